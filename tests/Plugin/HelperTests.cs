@@ -1,5 +1,6 @@
 using System;
 using VideoOS.Reporting.Web.Plugin.Base;
+using VideoOS.Reporting.Web.Plugin.Business.Model;
 using VideoOS.Reporting.Web.Plugin.Communication;
 using VideoOS.Reporting.Web.Plugin.Live;
 using Xunit;
@@ -46,6 +47,14 @@ namespace Tests.Plugin
             Assert.Equal(Rights.Read | Rights.Write, (Rights)parsed);
             Assert.False(EnumUtility.TryParseEnum(typeof(Rights), "Read,,Write", out _));
             Assert.Throws<ArgumentOutOfRangeException>(() => EnumUtility.TryParseEnum(typeof(Colour), "Red,Green", out _));
+        }
+
+        [Fact]
+        public void GetClientAuthenticationType_MatchesNamesWithoutCaseAndFallsBackToNone()
+        {
+            Assert.Equal(ClientAuthenticationType.UserNamePassword, ReportClientInfo.GetClientAuthenticationType("usernamepassword"));
+            Assert.Equal(ClientAuthenticationType.None, ReportClientInfo.GetClientAuthenticationType("Kerberos"));
+            Assert.Equal(ClientAuthenticationType.None, ReportClientInfo.GetClientAuthenticationType(null));
         }
     }
 }

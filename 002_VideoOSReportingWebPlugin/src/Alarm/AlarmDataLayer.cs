@@ -14,7 +14,7 @@ namespace VideoOS.Reporting.Web.Plugin.Alarm
     /// converts the cached report into view data. All cache access goes through
     /// _lastReportDataLock.
     /// </summary>
-    internal class AlarmDataLayer
+    public class AlarmDataLayer
     {
         /// <summary>
         /// Holds at most one report per session, keyed by SessionId. An entry is removed only when
@@ -156,7 +156,7 @@ namespace VideoOS.Reporting.Web.Plugin.Alarm
         /// Clears the report cache associated with the <paramref name="sessionId"/>
         /// </summary>
         /// <param name="sessionId">The session identifier.</param>
-        internal static void ClearReportCache(Guid sessionId)
+        public static void ClearReportCache(Guid sessionId)
         {
             // A session without a cached report is ignored. The next Get call for the session
             // fetches a new report, even with unchanged parameters.
@@ -181,7 +181,7 @@ namespace VideoOS.Reporting.Web.Plugin.Alarm
         /// <exception cref="InvalidTimeoutException"></exception>
         /// <exception cref="InvalidTokenException"></exception>
         /// <exception cref="UnknownErrorException"></exception>
-        internal static List<ServerData> GetServers(AlarmDataParameters alarmDataParameters, IIntercommunicationCommandAgent agent)
+        public static List<ServerData> GetServers(AlarmDataParameters alarmDataParameters, IIntercommunicationCommandAgent agent)
         {
             // The lock spans both fetching and converting. Monitor locks are reentrant, so the
             // nested locks taken by the same thread in GetReport and GenerateReport do not block.
@@ -204,7 +204,7 @@ namespace VideoOS.Reporting.Web.Plugin.Alarm
         /// <exception cref="InvalidTimeoutException"></exception>
         /// <exception cref="InvalidTokenException"></exception>
         /// <exception cref="UnknownErrorException"></exception>
-        internal static List<AlarmSubReport> GetAlarmSubReports(AlarmDataParameters alarmDataParameters, IIntercommunicationCommandAgent agent)
+        public static List<AlarmSubReport> GetAlarmSubReports(AlarmDataParameters alarmDataParameters, IIntercommunicationCommandAgent agent)
         {
             lock (_lastReportDataLock)
             {
@@ -227,7 +227,7 @@ namespace VideoOS.Reporting.Web.Plugin.Alarm
         /// <exception cref="InvalidTimeoutException"></exception>
         /// <exception cref="InvalidTokenException"></exception>
         /// <exception cref="UnknownErrorException"></exception>
-        internal static List<HistoryData> GetHistoryData(Guid reportId, AlarmDataParameters alarmDataParameters, IIntercommunicationCommandAgent agent)
+        public static List<HistoryData> GetHistoryData(Guid reportId, AlarmDataParameters alarmDataParameters, IIntercommunicationCommandAgent agent)
         {
             lock (_lastReportDataLock)
             {
@@ -253,7 +253,7 @@ namespace VideoOS.Reporting.Web.Plugin.Alarm
         /// <exception cref="InvalidTimeoutException"></exception>
         /// <exception cref="InvalidTokenException"></exception>
         /// <exception cref="UnknownErrorException"></exception>
-        internal static List<SummaryData> GetSummaryData(Guid reportId, int SummaryIntervalInMinutes, AlarmDataParameters alarmDataParameters, IIntercommunicationCommandAgent agent)
+        public static List<SummaryData> GetSummaryData(Guid reportId, int SummaryIntervalInMinutes, AlarmDataParameters alarmDataParameters, IIntercommunicationCommandAgent agent)
         {
             lock (_lastReportDataLock)
             {

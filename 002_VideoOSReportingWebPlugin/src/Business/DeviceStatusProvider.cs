@@ -52,7 +52,7 @@ namespace VideoOS.Reporting.Web.Plugin.Business
                     long totalInBytes = 0;
                     foreach (DeviceStatus deviceStatus in cacheEntry.Entry)
                     {
-                        totalInBytes += deviceStatus.UsedSpaceInBytesRaw;
+                        totalInBytes += (long)deviceStatus.UsedSpaceInBytesRaw;
                     }
 
                     deviceStatusResult.DeviceStatus = cacheEntry.Entry.ToArray();
@@ -116,7 +116,7 @@ namespace VideoOS.Reporting.Web.Plugin.Business
                     long totalInBytes = 0;
                     foreach (DeviceStatus deviceStatus in cacheEntry.Entry)
                     {
-                        totalInBytes += deviceStatus.UsedSpaceInBytesRaw;
+                        totalInBytes += (long)deviceStatus.UsedSpaceInBytesRaw;
                     }
 
                     deviceStatusResult.DeviceStatus = cacheEntry.Entry.ToArray();
@@ -173,7 +173,7 @@ namespace VideoOS.Reporting.Web.Plugin.Business
                     long totalInBytes = 0;
                     foreach (DeviceStatus deviceStatus in cacheEntry.Entry)
                     {
-                        totalInBytes += deviceStatus.UsedSpaceInBytesRaw;
+                        totalInBytes += (long)deviceStatus.UsedSpaceInBytesRaw;
                     }
 
                     deviceStatusResult.DeviceStatus = cacheEntry.Entry.ToArray();

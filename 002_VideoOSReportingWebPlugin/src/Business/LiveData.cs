@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using VideoOS.Reporting.Web.Plugin.Base;
+using VideoOS.Reporting.Web.Plugin.Business.Model;
 using VideoOS.Reporting.Web.Plugin.Communication;
+using VideoOS.Reporting.Web.Plugin.Live;
 using VideoOS.Reporting.Web.Plugin.Settings;
 
 namespace VideoOS.Reporting.Web.Plugin.Business

@@ -107,7 +107,7 @@ namespace VideoOS.Reporting.Web.Plugin.Communication
                             {
                                 // Any format that is not JPEG, compared without regard to case,
                                 // counts as H264.
-                                VideoFormat format = (string.Compare(streamStat.VideoFormat, "JPEG", StringComparison.OrdinalIgnoreCase) == 0) ? VideoFormat.Jpeg : VideoFormat.H264;
+                                VideoFormat format = (string.Compare(streamStat.VideoFormat, "JPEG", StringComparison.OrdinalIgnoreCase) == 0) ? VideoFormat.VideoFormatJpeg : VideoFormat.VideoFormatMpeg;
                                 // BPS from every stream is summed. If several streams are flagged
                                 // default live or recording, the last one wins.
                                 totalBytes += streamStat.BPS;

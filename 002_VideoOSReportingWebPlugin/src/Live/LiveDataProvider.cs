@@ -27,7 +27,7 @@ namespace VideoOS.Reporting.Web.Plugin.Live
         {
             // Processor time is already a percentage, so the display value and percent are the
             // same figure truncated to int for the percent.
-            var liveDataResult = VideoOS.Reporting.Web.Plugin.Business.LiveData.GetPerformanceCounterSample(hostName, category: "Processor", instance: "_Total", counter: "% Processor Time", maxValue: 100, serviceLogger: serviceLogger);
+            var liveDataResult = VideoOS.Reporting.Web.Plugin.Business.LiveData.GetPerformanceCounterSample(hostName, categoryName: "Processor", instanceName: "_Total", counterName: "% Processor Time", defaultMaxValue: 100, serviceLogger: serviceLogger);
 
             LiveResult liveResult = new LiveResult();
             liveResult.DisplayUnit = Unit.Percent;
@@ -67,7 +67,7 @@ namespace VideoOS.Reporting.Web.Plugin.Live
         {
             // The maxValue of 100 passed to the sampler is unrelated to the caller's maxValue,
             // which is used for the percentage below.
-            var liveDataResult = VideoOS.Reporting.Web.Plugin.Business.LiveData.GetPerformanceCounterSample(hostName, category: "Memory", instance: "", counter: "Available MBytes", maxValue: 100,
+            var liveDataResult = VideoOS.Reporting.Web.Plugin.Business.LiveData.GetPerformanceCounterSample(hostName, categoryName: "Memory", instanceName: "", counterName: "Available MBytes", defaultMaxValue: 100,
                 serviceLogger: serviceLogger);
 
             var liveResult = new LiveResult();
@@ -117,8 +117,8 @@ namespace VideoOS.Reporting.Web.Plugin.Live
         {
             // The sample is scaled against 20 MB per second for the percentage and capped at 100
             // below.
-            var liveDataResult = VideoOS.Reporting.Web.Plugin.Business.LiveData.GetPerformanceCounterSample(hostName, category: "LogicalDisk", instance: instanceName, counter: "Disk Read Bytes/sec",
-                maxValue: 20 * 1024 * 1024, //20 is a good estimate on maximum, is second used to calculate percentage
+            var liveDataResult = VideoOS.Reporting.Web.Plugin.Business.LiveData.GetPerformanceCounterSample(hostName, categoryName: "LogicalDisk", instanceName: instanceName, counterName: "Disk Read Bytes/sec",
+                defaultMaxValue: 20 * 1024 * 1024, //20 is a good estimate on maximum, is second used to calculate percentage
                 serviceLogger: serviceLogger);
 
             var liveResult = new LiveResult();
@@ -167,8 +167,8 @@ namespace VideoOS.Reporting.Web.Plugin.Live
         /// <param name="instanceName">The category instance name.</param>
         internal static ILiveResult GetDiskWriteSpeed(string hostName, string instanceName, IServiceLogger serviceLogger)
         {
-            var liveDataResult = VideoOS.Reporting.Web.Plugin.Business.LiveData.GetPerformanceCounterSample(hostName, category: "LogicalDisk", instance: instanceName, counter: "Disk Write Bytes/sec",
-                maxValue: 20 * 1024 * 1024, //20 is a good estimate on maximum, is second used to calculate percentage
+            var liveDataResult = VideoOS.Reporting.Web.Plugin.Business.LiveData.GetPerformanceCounterSample(hostName, categoryName: "LogicalDisk", instanceName: instanceName, counterName: "Disk Write Bytes/sec",
+                defaultMaxValue: 20 * 1024 * 1024, //20 is a good estimate on maximum, is second used to calculate percentage
                 serviceLogger: serviceLogger);
 
             var liveResult = new LiveResult();
