@@ -19,12 +19,12 @@ namespace Server.UACParts
             set => _wpfWindow.DataContext = value;
         }
         
-        private SystemConfigurationPasswordWindow _wpfWindow;
+        private SystemConfigurationPasswordControl _wpfWindow;
         
         public SystemConfigurationPasswordForm()
         {
             InitializeComponent();
-            _wpfWindow = new SystemConfigurationPasswordWindow();
+            _wpfWindow = new SystemConfigurationPasswordControl();
             _wpfWindow.InitializeComponent();
 
             _wpfWindow.btnHelp.Click += (s, e) => { ShowHelp(); };
