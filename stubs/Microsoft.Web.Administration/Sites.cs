@@ -1,37 +1,72 @@
 // Stand-in for IIS's administration library: the web sites and their applications.
-using System;
+using Newtonsoft.Json.Linq;
 
 namespace Microsoft.Web.Administration
 {
     public class SiteCollection
     {
-        public Site this[string name] => throw new NotImplementedException();
+        private readonly ServerManager _serverManager;
+        private readonly JObject _sites;
+
+        internal SiteCollection(ServerManager serverManager, JObject sites)
+        {
+            _serverManager = serverManager;
+            _sites = sites;
+        }
+
+        /// <summary>The site of that name, or null when there is none.</summary>
+        public Site this[string name] => _sites[name] is JObject site ? new Site(_serverManager, site) : null;
     }
 
     public class Site
     {
-        public ObjectState State => throw new NotImplementedException();
+        private readonly ServerManager _serverManager;
+        private readonly JObject _site;
 
-        public ApplicationCollection Applications => throw new NotImplementedException();
-
-        public ObjectState Start()
+        internal Site(ServerManager serverManager, JObject site)
         {
-            throw new NotImplementedException();
+            _serverManager = serverManager;
+            _site = site;
         }
 
-        public ObjectState Stop()
+        public ObjectState State => ServerManager.StateOf(_site);
+
+        public ApplicationCollection Applications => new ApplicationCollection((JObject)_site["Applications"]);
+
+        public ObjectState Start() => SetState(ObjectState.Started);
+
+        public ObjectState Stop() => SetState(ObjectState.Stopped);
+
+        private ObjectState SetState(ObjectState state)
         {
-            throw new NotImplementedException();
+            _site["State"] = state.ToString();
+            _serverManager.Save();
+            return state;
         }
     }
 
     public class ApplicationCollection
     {
-        public WebApplication this[string path] => throw new NotImplementedException();
+        private readonly JObject _applications;
+
+        internal ApplicationCollection(JObject applications)
+        {
+            _applications = applications;
+        }
+
+        /// <summary>The application at that path, or null when there is none.</summary>
+        public WebApplication this[string path] => _applications[path] is JObject application ? new WebApplication(application) : null;
     }
 
     public class WebApplication
     {
-        public string ApplicationPoolName => throw new NotImplementedException();
+        private readonly JObject _application;
+
+        internal WebApplication(JObject application)
+        {
+            _application = application;
+        }
+
+        public string ApplicationPoolName => (string)_application["ApplicationPool"];
     }
 }
