@@ -185,7 +185,7 @@ namespace Server.UACParts
                     }
                     catch (VmoUnauthorizedAccessException)
                     {
-                        MessageBox.Show(this, TextResources.MustBeAdminError, "", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        MessageBox.Show(this, string.Format(CultureInfo.CurrentCulture, TextResources.MustBeAdminError, OemResources.Instance.Manager.ApplicationNameShort), "", MessageBoxButtons.OK, MessageBoxIcon.Error);
                         return false;
                     }
                     catch (VmoException vme)

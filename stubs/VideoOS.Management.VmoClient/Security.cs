@@ -1,6 +1,8 @@
-// Stand-in for the outside management server client library: users and their roles.
+// Stand-in for the outside management server client library: users and their roles, from
+// "Users" in "managementserver.json" in the state folder (user name to the ids of its roles).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace VideoOS.Management.VmoClient
 {
@@ -42,9 +44,11 @@ namespace VideoOS.Management.VmoClient
             _serverConnection = serverConnection;
         }
 
+        /// <summary>Null when the server knows no such user.</summary>
         public Identity ReadIdentity(SearchFactor searchFactor, string name, QueryMembership membership)
         {
-            throw new NotImplementedException();
+            var roles = _serverConnection.Request()["Users"]?[name];
+            return roles == null ? null : new Identity(name, roles.Select(role => new Guid((string)role)).ToList());
         }
     }
 }

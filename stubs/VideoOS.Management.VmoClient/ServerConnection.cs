@@ -1,6 +1,11 @@
 // Stand-in for the outside management server client library: the connection to the management
-// server's configuration API.
+// server's configuration API. The server it reaches is the one described by "managementserver.json"
+// in the state folder: it answers on this machine (or localhost) at the port the state gives,
+// while the state says it is running.
 using System;
+using System.IO;
+using Newtonsoft.Json.Linq;
+using Stubs;
 
 namespace VideoOS.Management.VmoClient
 {
@@ -28,11 +33,23 @@ namespace VideoOS.Management.VmoClient
         }
 
         /// <summary>The Windows user the connection logs on as.</summary>
-        public string LogOnName => throw new NotImplementedException();
+        public string LogOnName => Environment.UserName;
 
         public void Connect()
         {
-            throw new NotImplementedException();
+            Request();
+        }
+
+        /// <summary>The server's state, or a VmoException when the server does not answer.</summary>
+        internal JObject Request()
+        {
+            string file = StubsState.PathOf("managementserver.json");
+            JObject server = File.Exists(file) ? JObject.Parse(File.ReadAllText(file)) : null;
+            bool thisMachine = string.Equals(ServerName, "localhost", StringComparison.OrdinalIgnoreCase)
+                || string.Equals(ServerName, Environment.MachineName, StringComparison.OrdinalIgnoreCase);
+            if (server == null || !thisMachine || (int)server["Port"] != ServerPort || !(bool)server["Running"])
+                throw new VmoException($"The management server at {ServerName}:{ServerPort} could not be reached.");
+            return server;
         }
 
         public void Dispose()

@@ -1,7 +1,7 @@
 // Stand-in for the outside management server client library: the management server's
-// configuration objects reached through a connection.
+// configuration objects reached through a connection, answered from "managementserver.json" in
+// the state folder: "Version", and "SystemSettings" (name to value).
 using System;
-using System.Collections.Generic;
 
 namespace VideoOS.Management.VmoClient
 {
@@ -34,18 +34,24 @@ namespace VideoOS.Management.VmoClient
 
         public SecuritySection SecuritySection { get; }
 
-        public bool Exists => throw new NotImplementedException();
+        /// <summary>True when the server answers.</summary>
+        public bool Exists => _serverConnection.Request() != null;
 
-        public Version Version => throw new NotImplementedException();
+        public Version Version => new Version((string)_serverConnection.Request()["Version"]);
 
         public string GetSystemSetting(string name)
         {
-            throw new NotImplementedException();
+            string value = (string)_serverConnection.Request()["SystemSettings"]?[name];
+            if (value == null)
+                throw new VmoException($"The system setting {name} does not exist.");
+            return value;
         }
 
+        /// <summary>The licence upload is a licence check: it always refuses.</summary>
         public void UpdateLicense(byte[] licenseFile, string ownerXml, string sitesInformation)
         {
-            throw new NotImplementedException();
+            _serverConnection.Request();
+            throw new VmoException("The management server refused the license.");
         }
     }
 }
