@@ -465,7 +465,7 @@ namespace Server.UACParts
                         {
                             // we have a remote sql server
                             string remoteShareForRestoreFile =
-                                Path.Combine(@"\\" + Environment.MachineName, BackupResources.DefaultBackupFolderName);
+                                Path.Combine(@"\\" + Environment.MachineName, sc.BackupShareFolderName);
                             // SQL Server writes a file through the UNC share. Finding that file in
                             // the local folder proves the share works for the SQL service account.
                             remoteShareForRestoreFile += @"\test.txt";

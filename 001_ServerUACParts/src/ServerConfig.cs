@@ -157,9 +157,7 @@ namespace Server.UACParts
 			{
 				serverNode.AppendChild(xmlDocument.CreateNode(XmlNodeType.Element, "backup", null));
 				backupNodes = serverNode["backup"];
-				// The new child is created as "shareName" while the constructor reads "sharename";
-				// XML names are case-sensitive, so the constructor will not find it.
-				backupNodes.AppendChild(xmlDocument.CreateNode(XmlNodeType.Element, "shareName", null));
+				backupNodes.AppendChild(xmlDocument.CreateNode(XmlNodeType.Element, "sharename", null));
 				backupNodes.AppendChild(xmlDocument.CreateNode(XmlNodeType.Element, "folderpath", null));
 			}
 

@@ -56,7 +56,10 @@ namespace VideoOS.Vms.BackupRestore
         /// <summary>Lets SQL Server write a text file at the path (as its service account sees it).</summary>
         public void WriteToFile(string path, string text)
         {
-            throw new NotImplementedException();
+            // A write through a share the service account may not use leaves no file.
+            string localPath = DirectoryUtilities.LocalPath(path, SqlServiceAccount().ServiceAccount);
+            if (localPath != null)
+                System.IO.File.WriteAllText(localPath, text);
         }
     }
 }

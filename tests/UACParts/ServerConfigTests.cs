@@ -1,4 +1,5 @@
 using System.IO;
+using System.Xml;
 using Server.UACParts;
 using VideoOS.Common.EnvironmentServices;
 using VideoOS.Vms.BackupRestore;
@@ -25,17 +26,26 @@ namespace Tests.UACParts
             }
         }
 
-        [Fact]
-        public void WithoutBackupElement_UsesTheDefaults()
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void WriteBackupShareFolderPath_IsReadBackByANewServerConfig(bool withBackupElement)
         {
             using (new StandInState())
             {
-                Edit(ServerConfig.ConfigFilePath, "<backup>", "<other>");
-                Edit(ServerConfig.ConfigFilePath, "</backup>", "</other>");
+                if (!withBackupElement)
+                    Edit(ServerConfig.ConfigFilePath, "backup>", "other>");
                 var config = new ServerConfig(new FileService());
-
                 Assert.Equal(BackupResources.DefaultBackupFolderName, config.BackupShareFolderName);
-                Assert.Equal(BackupResources.DefaultBackupFolderPath, config.BackupShareFolderPath);
+
+                config.WriteBackupShareFolderPath("/srv/NewBackups");
+
+                var readBack = new ServerConfig(new FileService());
+                Assert.Equal("/srv/NewBackups", readBack.BackupShareFolderPath);
+                Assert.Equal(BackupResources.DefaultBackupFolderName, readBack.BackupShareFolderName);
+                var document = new XmlDocument();
+                document.Load(ServerConfig.ConfigFilePath);
+                Assert.NotNull(document.SelectSingleNode("server/backup/sharename"));
             }
         }
 
