@@ -48,10 +48,12 @@ namespace VideoOS.Reporting.Web.Plugin.Communication
                 // This could happen when a device has no management control access to Recording Server.
                 if (string.IsNullOrEmpty(token) || string.IsNullOrEmpty(recorderUri))
                 {
-                    // This assignment replaces the whole result. Entries from recorders handled
-                    // before this one are dropped, and the final loop fills them in again as
-                    // Unknown.
-                    result = CreateUnknownStatus(recorderDeviceDic, recorderUri);
+                    // Merged by key, as in the catch block, so recorders handled before keep their
+                    // entries.
+                    foreach (var unknownStatus in CreateUnknownStatus(recorderDeviceDic, recorderUri))
+                    {
+                        result[unknownStatus.Key] = unknownStatus.Value;
+                    }
                     continue;
                 }
 
@@ -103,6 +105,7 @@ namespace VideoOS.Reporting.Web.Plugin.Communication
                             double defaultLiveFps = 0;
                             double recordingFps = 0;
                             VideoFormat defaultLiveFormat = VideoFormat.Unknown;
+                            VideoFormat recordingFormat = VideoFormat.Unknown;
                             foreach (var streamStat in stat.VideoStreamStatisticsArray)
                             {
                                 // Any format that is not JPEG, compared without regard to case,
@@ -119,6 +122,7 @@ namespace VideoOS.Reporting.Web.Plugin.Communication
                                 if (streamStat.RecordingStream)
                                 {
                                     recordingFps = streamStat.FPS;
+                                    recordingFormat = format;
                                 }
                             }
                             // Stream rates are filled in only for devices that are enabled,
@@ -130,7 +134,7 @@ namespace VideoOS.Reporting.Web.Plugin.Communication
                                 deviceStatus.KbpsValue = (float)(totalBytes / 1024);
                                 deviceStatus.DefaultLiveStreamFormat = defaultLiveFormat;
                                 deviceStatus.DefaultLiveStreamFpsValue = defaultLiveFps;
-                                deviceStatus.RecordingStreamFormat = defaultLiveFormat;
+                                deviceStatus.RecordingStreamFormat = recordingFormat;
                                 deviceStatus.RecordingStreamFpsValue = recordingFps;
                             }
 

@@ -50,9 +50,7 @@ namespace VideoOS.Reporting.Web.Plugin.DataAccess
             try
             {
                 this.PrepareStoredProcedure("reporting_web_device_overview_by_group_id");
-                // The parameter name includes a trailing space, which must match what the binder
-                // and procedure accept.
-                this.BindGuidType("@device_group_id ", groupId);
+                this.BindGuidType("@device_group_id", groupId);
 
                 SqlDataReader reader = this.ExecuteReader();
 
