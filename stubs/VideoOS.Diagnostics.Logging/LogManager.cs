@@ -57,6 +57,8 @@ namespace VideoOS.Diagnostics.Logging
 
         private class FileLog : ILog
         {
+            /// <summary>One lock for every logger: loggers built one after another may write the same file.</summary>
+            private static readonly object WriteLock = new object();
             private readonly string _path;
 
             public FileLog(string path)
@@ -72,7 +74,7 @@ namespace VideoOS.Diagnostics.Logging
 
             private void Write(string level, string message)
             {
-                lock (this)
+                lock (WriteLock)
                 {
                     Directory.CreateDirectory(Path.GetDirectoryName(_path));
                     File.AppendAllText(_path, string.Format(CultureInfo.InvariantCulture, "{0:u} {1} {2}{3}", DateTime.UtcNow, level, message, Environment.NewLine));

@@ -1,8 +1,8 @@
 // Stand-in for the outside management data-access library: the management database's
 // configuration. The connection string is the text of "ManagementDatabase.txt" in the stand-in
-// state folder (environment variable STUBS_STATE); null when there is none.
-using System;
+// state folder (environment variable STUBS_STATE); null when the file is missing.
 using System.IO;
+using Stubs;
 
 namespace VideoOS.Management.Common.DataAccess
 {
@@ -18,9 +18,8 @@ namespace VideoOS.Management.Common.DataAccess
         {
             get
             {
-                string folder = Environment.GetEnvironmentVariable("STUBS_STATE");
-                string file = string.IsNullOrEmpty(folder) ? null : Path.Combine(folder, "ManagementDatabase.txt");
-                return file != null && File.Exists(file) ? File.ReadAllText(file).Trim() : null;
+                string file = StubsState.PathOf("ManagementDatabase.txt");
+                return File.Exists(file) ? File.ReadAllText(file).Trim() : null;
             }
         }
     }
