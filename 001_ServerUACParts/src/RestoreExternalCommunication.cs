@@ -91,9 +91,7 @@ namespace Server.UACParts
             byte[] buffer = new byte[65536];
             using (FileStream source = File.OpenRead(sourceFileName))
             {
-                // OpenWrite does not truncate: an existing target file longer than the source
-                // keeps its old trailing bytes.
-                using (FileStream target = File.OpenWrite(Path.Combine(targetFolderName, Path.GetFileName(sourceFileName))))
+                using (FileStream target = File.Create(Path.Combine(targetFolderName, Path.GetFileName(sourceFileName))))
                 {
                     int readBytes = source.Read(buffer, 0, buffer.Length);
                     while (readBytes > 0)

@@ -1,5 +1,9 @@
-// Stand-in for the outside server administration library: database logins and grants for accounts.
+// Stand-in for the outside server administration library: database logins and grants for accounts,
+// kept by the SQL Server stand-in in the database's tables "Users" (may use the database) and
+// "Administrators" (may also change it).
 using System;
+using System.Linq;
+using Newtonsoft.Json.Linq;
 
 namespace VideoOS.Server.Admin.Utilities
 {
@@ -21,6 +25,7 @@ namespace VideoOS.Server.Admin.Utilities
 namespace VideoOS.Server.Admin.Tasks
 {
     using VideoOS.Server.Admin.Utilities;
+    using VideoOS.Utilities.Database;
 
     public class DatabaseUserTask
     {
@@ -33,12 +38,26 @@ namespace VideoOS.Server.Admin.Tasks
 
         public void AddUser(string serverName, string databaseName, AccountInfo account)
         {
-            throw new NotImplementedException();
+            Grant(serverName, databaseName, account, "Users");
         }
 
         public void AddUserToAdmin(string serverName, string databaseName, AccountInfo account)
         {
-            throw new NotImplementedException();
+            Grant(serverName, databaseName, account, "Users", "Administrators");
+        }
+
+        private void Grant(string serverName, string databaseName, AccountInfo account, params string[] tables)
+        {
+            SqlServer.Change(databaseName, database =>
+            {
+                foreach (string table in tables)
+                {
+                    JArray members = SqlServer.Table(database, table);
+                    if (!members.Any(member => string.Equals((string)member, account.AccountName, StringComparison.OrdinalIgnoreCase)))
+                        members.Add(account.AccountName);
+                }
+            });
+            _log.LogInfo($"{account.AccountName} added to {string.Join(" and ", tables)} of {databaseName} on {serverName}.");
         }
     }
 }

@@ -1,5 +1,9 @@
-// Stand-in for the outside server administration library: IIS site paths and control.
+// Stand-in for the outside server administration library: IIS site paths and control. Control
+// stops and/or starts the server's web site (the registry value WebSiteName of the installation)
+// through the IIS stand-in.
 using System;
+using Microsoft.Web.Administration;
+using Microsoft.Win32;
 using VideoOS.Diagnostics.Logging;
 
 namespace VideoOS.Server.Admin.Utilities
@@ -29,7 +33,16 @@ namespace VideoOS.Server.Admin.Utilities
 
         public void Control(IisAction action)
         {
-            throw new NotImplementedException();
+            string siteName = Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\VideoOS\Installation\Server", "WebSiteName", null) as string;
+            using (var serverManager = new ServerManager())
+            {
+                Site site = serverManager.Sites[siteName];
+                if (action != IisAction.Start)
+                    site.Stop();
+                if (action != IisAction.Stop)
+                    site.Start();
+            }
+            _logger.LogInfo($"IIS: {action} of {siteName} done.");
         }
     }
 }

@@ -1,5 +1,9 @@
-// Stand-in for the outside database utilities library: the audit log of the management database.
+// Stand-in for the outside database utilities library: the audit log of the management database
+// (its table "AuditLog" on the SQL Server stand-in).
 using System;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
+using Newtonsoft.Json.Linq;
 
 namespace VideoOS.Utilities.Database
 {
@@ -53,7 +57,9 @@ namespace VideoOS.Utilities.Database
 
         public void AddAuditLogEntry(LogEntryAudit entry)
         {
-            throw new NotImplementedException();
+            JObject row = JObject.FromObject(entry, JsonSerializer.Create(new JsonSerializerSettings { Converters = { new StringEnumConverter() } }));
+            row.AddFirst(new JProperty("Time", DateTime.UtcNow));
+            SqlServer.Change(_sqlConnectionManager.DatabaseName, database => SqlServer.Table(database, "AuditLog").Add(row));
         }
 
         public void Dispose()

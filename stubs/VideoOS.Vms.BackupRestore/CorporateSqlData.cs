@@ -1,6 +1,9 @@
-// Stand-in for the outside backup/restore library: the SQL Server work on the management database.
+// Stand-in for the outside backup/restore library: the SQL Server work on the management database,
+// done on the SQL Server stand-in (VideoOS.Utilities.Database.SqlServer): its "Version", its
+// "RegisteredServices" and its "Tasks".
 using System;
 using System.Collections.Generic;
+using Newtonsoft.Json.Linq;
 using VideoOS.Utilities.Database;
 
 namespace VideoOS.Vms.BackupRestore
@@ -30,27 +33,32 @@ namespace VideoOS.Vms.BackupRestore
 
         public SqlServerInfo SqlServiceAccount()
         {
-            throw new NotImplementedException();
+            JObject server = SqlServer.Read();
+            return new SqlServerInfo((string)server["MachineName"] ?? Environment.MachineName, (string)server["ServiceAccount"]);
         }
 
         public string QueryVersion()
         {
-            throw new NotImplementedException();
+            return (string)SqlServer.Database(_sqlConnectionManager.DatabaseName)["Version"];
         }
 
+        /// <summary>Restores the database from the backup file, as SQL Server reads it; deleteTasks drops its stored tasks.</summary>
         public void DoRestore(string backupFile, bool deleteTasks)
         {
-            throw new NotImplementedException();
+            SqlServer.Restore(_sqlConnectionManager.DatabaseName, backupFile);
+            if (deleteTasks)
+                SqlServer.Change(_sqlConnectionManager.DatabaseName, database => database.Remove("Tasks"));
         }
 
         public IList<RegisteredService> GetRegisteredServices()
         {
-            throw new NotImplementedException();
+            return SqlServer.Table(SqlServer.Database(_sqlConnectionManager.DatabaseName), "RegisteredServices").ToObject<List<RegisteredService>>();
         }
 
+        /// <summary>The registered services of the database become these.</summary>
         public void ImportRegisteredServices(IList<RegisteredService> registeredServices)
         {
-            throw new NotImplementedException();
+            SqlServer.Change(_sqlConnectionManager.DatabaseName, database => database["RegisteredServices"] = JArray.FromObject(registeredServices));
         }
 
         /// <summary>Lets SQL Server write a text file at the path (as its service account sees it).</summary>
