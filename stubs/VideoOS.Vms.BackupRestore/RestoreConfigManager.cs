@@ -1,9 +1,10 @@
 // Stand-in for the outside backup/restore library: the restore engine. Each Begin* step runs on
 // a worker thread over the components given to AddComponent and ends in a Succeeded event whose
 // status names the step that follows (see shared/PART1.md, "The restore flow"), or in Failed or
-// Aborted. Prepare copies the backup file into the restore folder (shared for SQL Server) and
-// unzips it there; validate reads its settings file and asks each component; then the components
-// stop their services, restore, start their services; clean-up removes the share and the folder.
+// Aborted. Prepare copies the backup file into the restore folder (emptied, and shared anew for
+// SQL Server) and unzips it there; validate reads its settings file and asks each component; then
+// the components stop their services, restore, start their services; clean-up removes the share
+// and the folder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -112,6 +113,7 @@ namespace VideoOS.Vms.BackupRestore
                 RaiseProgress(RestoreConfigActionStatus.PREPARING, 0);
                 if (!File.Exists(backupFile))
                     return new RestoreActionFailedEventArgs(RestoreConfigError.FILE_NOT_FOUND_ERROR, "The backup file {0} was not found.", new[] { backupFile }, null);
+                _externalCommunication.RemoveShare(shareName);
                 if (_externalCommunication.DirectoryExists(destinationFolder))
                     _externalCommunication.DeleteFiles(destinationFolder);
                 _externalCommunication.CreateSharedFolderSqlServerAccount(destinationFolder, shareName, new CorporateSqlData(_externalCommunication.SqlConnectionManager));

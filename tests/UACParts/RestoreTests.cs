@@ -1,0 +1,91 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Xml.Linq;
+using Newtonsoft.Json.Linq;
+using Server.UACParts;
+using VideoOS.Utilities.Database;
+using VideoOS.Vms.BackupRestore;
+using Xunit;
+
+namespace Tests.UACParts
+{
+    /// <summary>RESTORE's corporate component and its file work, on the sample state.</summary>
+    [Collection("StandInState")]
+    public class RestoreTests
+    {
+        [Fact]
+        public void CorporateValidation_ChecksVersionAndMachineName_AndStopsOnAbort()
+        {
+            using (new StandInState())
+            {
+                var component = new RestoreConfigCorporateComponent(new AppMain(), new SqlConnectionManager(new SqlConnectionSecureStorage(SqlConnectionServerType.Local)));
+                Func<string, string, bool, RestoreValidationResult> validate = (version, computer, abort) => component.ValidateForRestore(
+                    $"<CorporateConfigData><DBVersion>{version}</DBVersion><ComputerName>{computer}</ComputerName></CorporateConfigData>", null, (name, progress) => { }, () => abort);
+
+                Assert.True(validate("1.0.0.3", Environment.MachineName, false).Success);
+                RestoreValidationResult otherVersion = validate("2.0", Environment.MachineName, false);
+                Assert.Equal(RestoreConfigError.CORPORATE_TARGET_INFORMATION_LOWER_ERROR, otherVersion.ErrorCode);
+                Assert.Equal(new[] { "1.0.0.3", "2.0" }, otherVersion.ErrorParameters);
+                RestoreValidationResult otherMachine = validate("1.0.0.3", "OTHERPC", false);
+                Assert.Equal(RestoreConfigError.MACHINE_NAME_DIFFERENT_ERROR, otherMachine.ErrorCode);
+                Assert.Equal(new[] { Environment.MachineName, "OTHERPC" }, otherMachine.ErrorParameters);
+                Assert.False(validate("1.0.0.3", Environment.MachineName, true).Success);
+            }
+        }
+
+        [Fact]
+        public void ExternalCommunication_CopiesOverALongerFile_UnzipsAndReadsTheSettings()
+        {
+            using (var state = new StandInState())
+            {
+                string backup = MakeBackup(state.Folder, Environment.MachineName);
+                string folder = Directory.CreateDirectory(Path.Combine(state.Folder, "copy")).FullName;
+                string copy = Path.Combine(folder, Path.GetFileName(backup));
+                File.WriteAllText(copy, new string('x', (int)new FileInfo(backup).Length * 2));
+                var communication = new RestoreExternalCommunication(null);
+                var progress = new List<int>();
+
+                communication.CopyFileWithProgress(backup, folder, (name, percent) => progress.Add(percent));
+                Assert.Equal(File.ReadAllBytes(backup), File.ReadAllBytes(copy));
+                communication.DecompressFileWithProgress(copy, folder, (name, percent) => progress.Add(percent));
+                Assert.Equal(100, progress.Last());
+                BackupConfigSettings settings = communication.ReadConfigFromFile(folder);
+
+                Assert.Equal(new[] { "Event Server", "Log Server" }, settings.RegisteredServices.Select(service => service.Name));
+                Assert.Equal("http://localhost:22331/", settings.RegisteredServices[0].Addresses.Single().URL);
+                Assert.Equal("1.0.0.3", CorporateConfigData.ReadCorporateConfigDataFromXml(settings.GetConfigData("Corporate")).DBVersion);
+            }
+        }
+
+        /// <summary>A backup of the state's databases made on the computer, as stubs/tools/make-backup.sh makes it.</summary>
+        private static string MakeBackup(string stateFolder, string computerName)
+        {
+            JObject databases = (JObject)Read(stateFolder)["Databases"];
+            var settings = new XElement("BackupSettings",
+                new XElement("ConfigData", new XAttribute("Component", "Corporate"), new XElement("CorporateConfigData",
+                    new XElement("DBVersion", (string)databases["Surveillance"]["Version"]), new XElement("ComputerName", computerName))),
+                databases["Surveillance"]["RegisteredServices"].Select(service => new XElement("RegisteredService",
+                    ((JObject)service).Properties().Where(column => column.Value is JValue).Select(column => new XAttribute(column.Name, ((JValue)column.Value).Value)),
+                    service["Addresses"].Select(address => new XElement("Address", new XAttribute("URL", address["URL"]), new XAttribute("Type", address["Type"]))))));
+            string file = Path.Combine(stateFolder, "backup.vrbu");
+            using (ZipArchive zip = ZipFile.Open(file, ZipArchiveMode.Create))
+            {
+                foreach (JProperty database in databases.Properties())
+                    Write(zip, database.Name + ".bak", database.Value.ToString());
+                Write(zip, BackupResources.BackupSettingsFileName, settings.ToString());
+            }
+            return file;
+        }
+
+        private static void Write(ZipArchive zip, string name, string text)
+        {
+            using (var writer = new StreamWriter(zip.CreateEntry(name).Open()))
+                writer.Write(text);
+        }
+
+        private static JObject Read(string stateFolder) => JObject.Parse(File.ReadAllText(Path.Combine(stateFolder, "sqlserver.json")));
+    }
+}
