@@ -1,21 +1,58 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Security.Principal;
+using System.Threading;
+using System.Windows.Forms;
 using System.Xml.Linq;
 using Newtonsoft.Json.Linq;
 using Server.UACParts;
+using Server.UACParts.Properties;
+using VideoOS.Common.EnvironmentServices;
+using VideoOS.Common.Integration;
 using VideoOS.Utilities.Database;
+using VideoOS.Utilities.KeyManagement;
 using VideoOS.Vms.BackupRestore;
 using Xunit;
 
 namespace Tests.UACParts
 {
-    /// <summary>RESTORE's corporate component and its file work, on the sample state.</summary>
+    /// <summary>RESTORE's dialog, its corporate component and its file work, on the sample state.</summary>
     [Collection("StandInState")]
     public class RestoreTests
     {
+        [Fact]
+        public void Restore_PutsTheBackupIntoTheDatabaseAndGrantsTheUser()
+        {
+            using (var state = new StandInState())
+            {
+                string backup = MakeBackup(state.Folder, Environment.MachineName);
+                EditDatabase(state.Folder, database => database["Users"] = new JArray(@"SERVER\Former"));
+
+                Assert.Equal(Resources.DialogRestoreTotalMessageOnCompleteSuccess, RunDialogRestore(backup));
+                JObject database = (JObject)Read(state.Folder)["Databases"]["Surveillance"];
+                Assert.Equal(new[] { WindowsIdentity.GetCurrent().Name }, database["Users"].Values<string>());
+                Assert.Equal(new[] { WindowsIdentity.GetCurrent().Name }, database["Administrators"].Values<string>());
+                Assert.Equal(Resources.AuditConfigurationRestored, (string)database["AuditLog"].Single()["Description"]);
+                Assert.False(Directory.Exists(RestoreFolder));
+            }
+        }
+
+        [Fact]
+        public void FailedValidation_ShowsItsMessage()
+        {
+            using (var state = new StandInState())
+            {
+                string message = RunDialogRestore(MakeBackup(state.Folder, "OTHERPC"));
+
+                Assert.StartsWith(string.Format(Resources.DialogRestoreErrorMachineNameDifferent, Environment.MachineName, "OTHERPC"), message);
+                Assert.EndsWith(Resources.DialogRestoreTotalMessageOnCompleteFailed, message);
+            }
+        }
+
         [Fact]
         public void CorporateValidation_ChecksVersionAndMachineName_AndStopsOnAbort()
         {
@@ -60,6 +97,28 @@ namespace Tests.UACParts
             }
         }
 
+        private static string RestoreFolder => Path.Combine(OemResources.Instance.Server.CommonApplicationDataFolder, BackupResources.RestoreShareName);
+
+        /// <summary>Runs the restore dialog on the backup until it completes; the results it shows.</summary>
+        private static string RunDialogRestore(string backup)
+        {
+            var config = new ServerConfig(new FileService());
+            using (var dialog = new DialogRestore(new AppMain()))
+            {
+                dialog.Init(RestoreFolder, BackupResources.RestoreShareName,
+                    config.SqlConnectionManager, Path.GetDirectoryName(backup), Path.GetFileName(backup), KeyStorageFactory.CreateKeyStorage("Vendor", config.SqlConnectionManager, null));
+                dialog.Show();
+                Button close = dialog.Controls.OfType<Panel>().SelectMany(panel => panel.Controls.OfType<Button>()).Single();
+                var watch = Stopwatch.StartNew();
+                while (close.Text != "Close" && watch.Elapsed.TotalSeconds < 30)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(10);
+                }
+                return dialog.Controls.OfType<TextBox>().Single().Text;
+            }
+        }
+
         /// <summary>A backup of the state's databases made on the computer, as stubs/tools/make-backup.sh makes it.</summary>
         private static string MakeBackup(string stateFolder, string computerName)
         {
@@ -87,5 +146,12 @@ namespace Tests.UACParts
         }
 
         private static JObject Read(string stateFolder) => JObject.Parse(File.ReadAllText(Path.Combine(stateFolder, "sqlserver.json")));
+
+        private static void EditDatabase(string stateFolder, Action<JObject> edit)
+        {
+            JObject server = Read(stateFolder);
+            edit((JObject)server["Databases"]["Surveillance"]);
+            File.WriteAllText(Path.Combine(stateFolder, "sqlserver.json"), server.ToString());
+        }
     }
 }
