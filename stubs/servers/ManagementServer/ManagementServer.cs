@@ -26,7 +26,6 @@ namespace StandIns
     public sealed class ManagementServer : IDisposable
     {
         private static readonly XNamespace SoapNamespace = "http://schemas.xmlsoap.org/soap/envelope/";
-        private static readonly XNamespace CommandNamespace = "http://videoos.net/2/XProtectCSServerCommand";
         private static readonly XNamespace RecorderNamespace = RecorderStatusService2.Namespace;
         private readonly HttpListener _listener = new HttpListener();
         private readonly ConcurrentDictionary<string, XElement> _issuedTokens = new ConcurrentDictionary<string, XElement>();
@@ -70,14 +69,14 @@ namespace StandIns
             }
         }
 
-        /// <summary>Answers one SOAP call; a failure goes back as a SOAP fault whose text is the error's message.</summary>
+        /// <summary>Answers one SOAP call in the namespace it came in; a failure goes back as a SOAP fault whose text is the error's message.</summary>
         private void Answer(HttpListenerContext context)
         {
             XElement body;
             try
             {
                 var call = XDocument.Load(context.Request.InputStream).Root.Element(SoapNamespace + "Body").Elements().First();
-                body = Call(context.Request.Url.AbsolutePath, call.Name.LocalName, name => call.Elements().FirstOrDefault(element => element.Name.LocalName == name));
+                body = Call(context.Request.Url.AbsolutePath, call.Name.Namespace, call.Name.LocalName, name => call.Elements().FirstOrDefault(element => element.Name.LocalName == name));
             }
             catch (Exception e)
             {
@@ -91,7 +90,7 @@ namespace StandIns
             }
         }
 
-        private XElement Call(string path, string operation, Func<string, XElement> parameter)
+        private XElement Call(string path, XNamespace commandNamespace, string operation, Func<string, XElement> parameter)
         {
             if (path.Equals("/ServerAPI/ServerCommandService.asmx", StringComparison.OrdinalIgnoreCase))
             {
@@ -100,16 +99,16 @@ namespace StandIns
                     var state = XDocument.Load(StatePath("ServerCommandService.xml")).Root;
                     string token = "TOKEN#" + Guid.NewGuid() + "#";
                     _issuedTokens[token] = state.Element("User");
-                    return Response(CommandNamespace, operation,
-                        new XElement(CommandNamespace + "Token", token),
-                        new XElement(CommandNamespace + "RegistrationTime", XmlConvert.ToString(DateTime.UtcNow, XmlDateTimeSerializationMode.Utc)),
-                        new XElement(CommandNamespace + "TimeToLive", new XElement(CommandNamespace + "MicroSeconds", (long)state.Attribute("TokenLifetimeMinutes") * 60000000L)));
+                    return Response(commandNamespace, operation,
+                        new XElement(commandNamespace + "Token", token),
+                        new XElement(commandNamespace + "RegistrationTime", XmlConvert.ToString(DateTime.UtcNow, XmlDateTimeSerializationMode.Utc)),
+                        new XElement(commandNamespace + "TimeToLive", new XElement(commandNamespace + "MicroSeconds", (long)state.Attribute("TokenLifetimeMinutes") * 60000000L)));
                 }
                 if (operation == "GetUserInfo")
                 {
                     return _issuedTokens.TryGetValue((string)parameter("token"), out XElement user)
-                        ? Response(CommandNamespace, operation, new XElement(CommandNamespace + "name", (string)user.Attribute("Name")), new XElement(CommandNamespace + "sid", (string)user.Attribute("Sid")))
-                        : new XElement(CommandNamespace + "GetUserInfoResponse");
+                        ? Response(commandNamespace, operation, new XElement(commandNamespace + "name", (string)user.Attribute("Name")), new XElement(commandNamespace + "sid", (string)user.Attribute("Sid")))
+                        : new XElement(commandNamespace + "GetUserInfoResponse");
                 }
             }
             else if (path.Equals("/RecorderStatusService/RecorderStatusService2.asmx", StringComparison.OrdinalIgnoreCase))
