@@ -28,6 +28,16 @@ namespace Tests.Plugin
         }
 
         [Fact]
+        public void LiveMemory_IsThisMachinesAvailableMemoryOfTheGivenTotal()
+        {
+            LiveDataProvider.GetLiveMemory("localhost", 1048576);
+            var memory = WaitFor(() => LiveDataProvider.GetLiveMemory("localhost", 1048576), result => result.DisplayUnit != Unit.Unknown);
+            Assert.False(memory.Error);
+            Assert.True(memory.DisplayValue > 0);
+            Assert.InRange(memory.ValueInPercent, 0.0001f, 100);
+        }
+
+        [Fact]
         public void LiveDataCache_RunsOneQueryPerKeyAndRefreshesAfterTheLifetime()
         {
             var cache = new LiveDataCache<string, int>();
