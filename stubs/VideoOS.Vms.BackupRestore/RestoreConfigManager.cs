@@ -140,7 +140,7 @@ namespace VideoOS.Vms.BackupRestore
                         return new RestoreActionAbortedEventArgs();
                     if (!result.Success)
                         return new RestoreActionFailedEventArgs(result.ErrorCode, result.EnglishErrorDescription, result.ErrorParameters, null);
-                    serviceUsers.AddRange(ServiceStep(() => component.GetServiceAccounts(registeredServices), new string[0]));
+                    serviceUsers.AddRange(component.GetServiceAccounts(registeredServices));
                 }
                 return new ValidateSucceededEventArgs(serviceUsers.Distinct(StringComparer.OrdinalIgnoreCase).ToList());
             });
@@ -246,27 +246,10 @@ namespace VideoOS.Vms.BackupRestore
             for (int i = 0; i < _components.Count; i++)
             {
                 IConfigRestore component = _components[i];
-                if (!ServiceStep(() => control(component, ComponentProgress(status, i)), true))
+                if (!control(component, ComponentProgress(status, i)))
                     return new RestoreActionFailedEventArgs(RestoreConfigError.GenericError, "The services of {0} could not be controlled.", new[] { component.ComponentName }, null);
             }
             return new RestoreActionSucceededEventArgs(next);
-        }
-
-        /// <summary>
-        /// A service step of a component. Windows service control is not implemented under Mono
-        /// (NotImplementedException): the services stay as they are and the restore goes on, as the
-        /// components go on after the service failures they suppress.
-        /// </summary>
-        private static T ServiceStep<T>(Func<T> step, T withoutServiceControl)
-        {
-            try
-            {
-                return step();
-            }
-            catch (NotImplementedException)
-            {
-                return withoutServiceControl;
-            }
         }
 
         private ReportComponentStatus ComponentProgress(RestoreConfigActionStatus status, int componentIndex)

@@ -38,6 +38,8 @@ namespace Tests.UACParts
                 Assert.Equal(new[] { WindowsIdentity.GetCurrent().Name }, database["Administrators"].Values<string>());
                 Assert.Equal(Resources.AuditConfigurationRestored, (string)database["AuditLog"].Single()["Description"]);
                 Assert.False(Directory.Exists(RestoreFolder));
+                Assert.Contains(OemResources.Instance.Server.ServiceName + " Stopped", File.ReadAllText(Path.Combine(state.Folder, "services.log")));
+                Assert.Equal("Running", ServiceTests.StatusOf(state.Folder));
             }
         }
 
