@@ -9,19 +9,21 @@ using System.Threading;
 using System.Web.Services.Configuration;
 using Microsoft.Win32;
 using StandIns;
+using Tests.UACParts;
 using Xunit;
 
 namespace Tests.Plugin
 {
     /// <summary>
-    /// The plug-in's stand-ins for the tests: a Mono registry of the run, and the management server
-    /// stand-in hosted in this process on a free port, which the registry names as the web site port
-    /// (it answers from the state folder of the test, see StandInState). Tests that read the plug-in's
-    /// app settings or call a SOAP service touch it first.
+    /// The plug-in's stand-ins for the tests: a Mono registry of the run, the management server
+    /// stand-in hosted in this process on a free port, which the registry names as the web site port,
+    /// and the SQL Server stand-in on another (both answer from the state folder of the test, see
+    /// StandInState). Tests that read the plug-in's app settings or call a SOAP service touch it first.
     /// </summary>
     internal static class PluginStandIns
     {
         public static readonly int Port;
+        public static readonly int SqlServerPort = FreePort();
 
         static PluginStandIns()
         {
@@ -31,9 +33,22 @@ namespace Tests.Plugin
                 Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Path.GetTempPath(), "mono-registry-" + Guid.NewGuid().ToString("N")));
             }
             Port = StartManagementServer();
+            new SqlServer(SqlServerPort);
         }
 
         public static string ManagementServerUri => "http://localhost:" + Port + "/";
+
+        /// <summary>
+        /// The sample state, its connection string naming this process's SQL Server stand-in and its
+        /// recorder's web address this process's management server stand-in.
+        /// </summary>
+        public static StandInState ReportingState()
+        {
+            var state = new StandInState();
+            Write("ManagementDatabase.txt", "Data Source=localhost," + SqlServerPort + ";Initial Catalog=Surveillance;User ID=reporting;Password=reporting");
+            Write("reporting.json", File.ReadAllText(Path.Combine(state.Folder, "reporting.json")).Replace("http://localhost:18080/", ManagementServerUri));
+            return state;
+        }
 
         /// <summary>Writes a file of the current state folder, once no stand-in is reading it.</summary>
         public static void Write(string fileName, string text)
@@ -66,12 +81,18 @@ namespace Tests.Plugin
             configSystem?.SetValue(null, original);
         }
 
-        private static int StartManagementServer()
+        private static int FreePort()
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
+            return port;
+        }
+
+        private static int StartManagementServer()
+        {
+            int port = FreePort();
             new ManagementServer(port);
             Registry.SetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\VideoOS\Installation\Server", "WebSitePort", port);
             return port;

@@ -1,5 +1,4 @@
 using System;
-using System.Data.SqlClient;
 using System.Linq;
 using System.Net;
 using Tests.UACParts;
@@ -50,12 +49,23 @@ namespace Tests.Plugin
         }
 
         [Fact]
-        public void DatabaseCalls_EndInTheSqlClientError()
+        public void DeviceStatusByRecorder_IsSeededFromSqlServerThenFilledInFromTheRecorder()
         {
-            using (new StandInState())
+            using (ReportingState())
             {
-                Assert.Throws<SqlException>(() => Database.ServerOverview(Guid.NewGuid()));
-                Assert.Throws<SqlException>(() => LiveStatusProvider.GetDeviceStatusByCamera(Guid.NewGuid()));
+                Guid recorder = new Guid("6f1c4a52-0c57-4e2b-9d64-1a9a5d3c0010");
+                var seeded = LiveStatusProvider.GetDeviceStatusByRecorder(recorder).DeviceStatus;
+                Assert.Equal(new[] { "Camera 1", "Camera 2" }, seeded.Select(s => s.DeviceName));
+                Assert.All(seeded, s => Assert.Equal(ErrorState.StatusUnknown, s.ErrorState));
+
+                var cache = Field(typeof(DeviceStatusProvider), "DeviceStatusCacheByRecorderDic");
+                var filled = WaitFor(() =>
+                {
+                    Age(cache, recorder, TimeSpan.FromSeconds(11));
+                    return LiveStatusProvider.GetDeviceStatusByRecorder(recorder).DeviceStatus;
+                }, status => status[0].ErrorState != ErrorState.StatusUnknown);
+                Assert.Equal(new[] { ErrorState.StatusOk, ErrorState.StatusError }, filled.Select(s => s.ErrorState).ToArray());
+                Assert.Equal("Camera 2", filled[1].DeviceName);
             }
         }
     }
