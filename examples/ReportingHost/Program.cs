@@ -21,6 +21,9 @@ namespace ReportingHost
     {
         private static readonly string[] RefreshedWords = { "recorder-status", "failover-status", "camera-status-by-recorder", "camera-status-by-group", "camera-status-by-camera", "cpu", "memory", "disk-read", "disk-write", "adapters" };
 
+        /// <summary>Words whose status the plug-in asks of a recording server with its app pool's management server token.</summary>
+        private static readonly string[] TokenWords = { "recorder-status", "camera-status-by-recorder", "camera-status-by-group", "camera-status-by-camera" };
+
         private static readonly Dictionary<string, Func<string[], object>> Words = new Dictionary<string, Func<string[], object>>
         {
             ["recorder-status"] = a => LiveStatusProvider.GetRecorderStatus(new Guid(a[0])),
@@ -68,6 +71,14 @@ namespace ReportingHost
             string[] arguments = args.Skip(1).ToArray();
             try
             {
+                if (TokenWords.Contains(args[0]))
+                {
+                    // A running web site holds that token from earlier requests. The plug-in fetches it in the
+                    // background on its first status query, which itself goes without it; so the host starts one
+                    // such query (for no recorder) and gives the token a moment.
+                    LiveStatusProvider.GetRecorderStatus(Guid.Empty);
+                    Thread.Sleep(2000);
+                }
                 Print(call(arguments), "");
                 if (RefreshedWords.Contains(args[0]))
                 {
@@ -100,7 +111,7 @@ namespace ReportingHost
                 return;
             }
             var properties = value.GetType().GetProperties();
-            Console.WriteLine(indent + string.Join(", ", properties.Where(p => !IsList(p.GetValue(value))).Select(p => p.Name + "=" + p.GetValue(value))));
+            Console.WriteLine(indent + string.Join(", ", properties.Where(p => !IsList(p.GetValue(value))).Select(p => p.Name + "=" + Text(p.GetValue(value)))));
             foreach (var property in properties.Where(p => IsList(p.GetValue(value))))
             {
                 Console.WriteLine(indent + property.Name + ":");
@@ -109,5 +120,11 @@ namespace ReportingHost
         }
 
         private static bool IsList(object value) => value is IEnumerable && !(value is string);
+
+        /// <summary>A property's value; one of the plug-in's own objects (a disk's or adapter's counter) as its properties in braces.</summary>
+        private static string Text(object value) =>
+            value != null && !value.GetType().IsEnum && value.GetType().Namespace.StartsWith("VideoOS.Reporting")
+                ? "{" + string.Join(", ", value.GetType().GetProperties().Select(p => p.Name + "=" + Text(p.GetValue(value)))) + "}"
+                : Convert.ToString(value);
     }
 }
