@@ -14,7 +14,7 @@ namespace ReportingHost
 {
     /// <summary>
     /// Does the reporting web site's part for the plug-in: calls one public entry per command word and
-    /// prints what comes back. The live and status words are called twice, 3 seconds apart, as a page
+    /// prints what comes back. The live and status words are called twice, 5 seconds apart, as a page
     /// refreshing its widgets does, since the plug-in answers from caches it fills in the background.
     /// </summary>
     internal static class Program
@@ -82,7 +82,7 @@ namespace ReportingHost
                 Print(call(arguments), "");
                 if (RefreshedWords.Contains(args[0]))
                 {
-                    Thread.Sleep(3000);
+                    Thread.Sleep(5000);
                     Print(call(arguments), "");
                 }
                 return 0;
