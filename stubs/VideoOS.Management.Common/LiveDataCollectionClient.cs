@@ -74,10 +74,9 @@ namespace VideoOS.Management.Common
                     instanceNames = instanceName != null ? new[] { instanceName } : new PerformanceCounterCategory(categoryName, ".").GetInstanceNames();
                     read = name =>
                     {
-                        string speedFile = Path.Combine("/sys/class/net", name, "speed");
                         try
                         {
-                            double speed = File.Exists(speedFile) ? double.Parse(File.ReadAllText(speedFile)) : -1;
+                            double speed = double.Parse(File.ReadAllText(Path.Combine("/sys/class/net", name, "speed")));
                             return speed > 0 ? speed * 1000000 : (double?)null;
                         }
                         catch (IOException)
