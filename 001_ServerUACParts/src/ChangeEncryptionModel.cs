@@ -183,11 +183,11 @@ namespace Server.UACParts
                 string binDir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 
                 // Compute relative subpath under the current solution (e.g. bin\Debug or bin\Release)
-                string binDirUpRepo = Path.GetFullPath(Path.Combine(binDir, "..\\..\\.."));
-                // Strips binDir's first three levels plus the separator, leaving the tail under
+                string binDirUpRepo = Path.GetFullPath(Path.Combine(binDir, "..\\.."));
+                // Strips binDir up to its project folder plus the separator, leaving the tail under
                 // the project folder. For example, binDir "C:\src\Corporate\Admin\bin\Debug" gives
-                // binDirUpRepo "C:\src\Corporate" and relSub "Admin\bin\Debug". If binDir is
-                // shorter than three levels, Remove throws and the catch below returns the default
+                // binDirUpRepo "C:\src\Corporate\Admin" and relSub "bin\Debug". If binDir is
+                // shorter than two levels, Remove throws and the catch below returns the default
                 // path.
                 string relSub = binDir.Remove(0, binDirUpRepo.Length + 1); // e.g. "bin\\Debug"
 

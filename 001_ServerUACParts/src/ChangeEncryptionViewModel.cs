@@ -100,7 +100,7 @@ namespace Server.UACParts
                 // enabled.
                 RecorderApiSslConfiguration =
                     recorderApiSslConfigurations.FirstOrDefault(c =>
-                        c.Port == model.ServerConfig.RecorderCommunicationApiPort && c.Address == IPAddress.Any)
+                        c.Port == model.ServerConfig.RecorderCommunicationApiPort && IPAddress.Any.Equals(c.Address))
                     ?? recorderApiSslConfigurations.FirstOrDefault(c =>
                         c.Port == model.ServerConfig.RecorderCommunicationApiPort);
             }

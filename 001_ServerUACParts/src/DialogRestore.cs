@@ -138,6 +138,9 @@ namespace Server.UACParts
                         // This must run before validation, because it sets
                         // _finalRegisteredServices, which is passed on to BeginValidateForRestore.
                         SelectRegisteredServices();
+                        // Cancelling the choice has aborted and cleaned up the restore.
+                        if (DialogResult == System.Windows.Forms.DialogResult.Cancel)
+                            return;
                         // Decompressing happens in preparing, so report the subtask as completed.
 						OnSubtaskCompleted(
 							this, new SubtaskCompletedEventArgs(30));

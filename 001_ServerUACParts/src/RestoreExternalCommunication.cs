@@ -135,7 +135,13 @@ namespace Server.UACParts
                 foreach (ZipArchiveEntry entry in zipArchive.Entries)
                 {
                     // Only entry.Name is used, so folders inside the archive are flattened into
-                    // targetFolderName, and entries with the same name overwrite each other.
+                    // targetFolderName, and entries with the same name overwrite each other. A
+                    // folder entry has an empty name and is skipped.
+                    if (string.IsNullOrEmpty(entry.Name))
+                    {
+                        continue;
+                    }
+
                     string path = Path.Combine(targetFolderName, entry.Name);
                     string dir = Path.GetDirectoryName(path);
                     if (!Directory.Exists(dir))

@@ -161,6 +161,11 @@ namespace Server.UACParts
 				backupNodes.AppendChild(xmlDocument.CreateNode(XmlNodeType.Element, "folderpath", null));
 			}
 
+			if (backupNodes["folderpath"] == null)
+			{
+				backupNodes.AppendChild(xmlDocument.CreateNode(XmlNodeType.Element, "folderpath", null));
+			}
+
 			backupNodes["folderpath"].InnerText = backupFolderPath;
 			BackupShareFolderPath = backupFolderPath;
 

@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Reflection;
 using System.Security.Principal;
 using System.Threading;
 using System.Windows.Forms;
@@ -56,6 +57,36 @@ namespace Tests.UACParts
         }
 
         [Fact]
+        public void CancellingTheRegisteredServicesChoice_CleansUpAndStartsNoValidation()
+        {
+            using (var state = new StandInState())
+            {
+                string backup = MakeBackup(state.Folder, Environment.MachineName);
+                EditDatabase(state.Folder, database => ((JArray)database["RegisteredServices"]).RemoveAt(1));
+                var ended = new List<EventArgs>();
+                var cancelChoice = new System.Windows.Forms.Timer { Interval = 100 };
+                cancelChoice.Tick += (sender, e) =>
+                {
+                    foreach (var choice in Application.OpenForms.OfType<RegisteredServicesOptionDialog>().ToList())
+                        choice.DialogResult = DialogResult.Cancel;
+                };
+
+                RunDialogRestore(backup, dialog =>
+                {
+                    var manager = (RestoreConfigManager)typeof(DialogRestore).GetField("_restoreManager", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog);
+                    manager.RestoreActionFailed += (sender, e) => ended.Add(e);
+                    manager.RestoreActionSucceeded += (sender, e) => ended.Add(e);
+                    cancelChoice.Start();
+                });
+                cancelChoice.Dispose();
+                Thread.Sleep(1000);
+
+                Assert.False(Directory.Exists(RestoreFolder));
+                Assert.Equal(new[] { nameof(RestoreActionSucceededEventArgs) }, ended.Select(e => e.GetType().Name));
+            }
+        }
+
+        [Fact]
         public void CorporateValidation_ChecksVersionAndMachineName_AndStopsOnAbort()
         {
             using (new StandInState())
@@ -76,11 +107,13 @@ namespace Tests.UACParts
         }
 
         [Fact]
-        public void ExternalCommunication_CopiesOverALongerFile_UnzipsAndReadsTheSettings()
+        public void ExternalCommunication_CopiesOverALongerFile_UnzipsPastAFolderEntry_AndReadsTheSettings()
         {
             using (var state = new StandInState())
             {
                 string backup = MakeBackup(state.Folder, Environment.MachineName);
+                using (ZipArchive zip = ZipFile.Open(backup, ZipArchiveMode.Update))
+                    zip.CreateEntry("Settings/");
                 string folder = Directory.CreateDirectory(Path.Combine(state.Folder, "copy")).FullName;
                 string copy = Path.Combine(folder, Path.GetFileName(backup));
                 File.WriteAllText(copy, new string('x', (int)new FileInfo(backup).Length * 2));
@@ -101,18 +134,19 @@ namespace Tests.UACParts
 
         private static string RestoreFolder => Path.Combine(OemResources.Instance.Server.CommonApplicationDataFolder, BackupResources.RestoreShareName);
 
-        /// <summary>Runs the restore dialog on the backup until it completes; the results it shows.</summary>
-        private static string RunDialogRestore(string backup)
+        /// <summary>Runs the restore dialog on the backup until it completes or is cancelled; the results it shows.</summary>
+        private static string RunDialogRestore(string backup, Action<DialogRestore> beforeShown = null)
         {
             var config = new ServerConfig(new FileService());
             using (var dialog = new DialogRestore(new AppMain()))
             {
                 dialog.Init(RestoreFolder, BackupResources.RestoreShareName,
                     config.SqlConnectionManager, Path.GetDirectoryName(backup), Path.GetFileName(backup), KeyStorageFactory.CreateKeyStorage("Vendor", config.SqlConnectionManager, null));
+                beforeShown?.Invoke(dialog);
                 dialog.Show();
                 Button close = dialog.Controls.OfType<Panel>().SelectMany(panel => panel.Controls.OfType<Button>()).Single();
                 var watch = Stopwatch.StartNew();
-                while (close.Text != "Close" && watch.Elapsed.TotalSeconds < 30)
+                while (close.Text != "Close" && dialog.DialogResult != DialogResult.Cancel && watch.Elapsed.TotalSeconds < 30)
                 {
                     Application.DoEvents();
                     Thread.Sleep(10);

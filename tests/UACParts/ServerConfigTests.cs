@@ -27,14 +27,14 @@ namespace Tests.UACParts
         }
 
         [Theory]
-        [InlineData(true)]
-        [InlineData(false)]
-        public void WriteBackupShareFolderPath_IsReadBackByANewServerConfig(bool withBackupElement)
+        [InlineData("backup>", "backup>")]
+        [InlineData("backup>", "other>")]
+        [InlineData("<folderpath>/tmp/Backups</folderpath>", "")]
+        public void WriteBackupShareFolderPath_IsReadBackByANewServerConfig(string element, string replacement)
         {
             using (new StandInState())
             {
-                if (!withBackupElement)
-                    Edit(ServerConfig.ConfigFilePath, "backup>", "other>");
+                Edit(ServerConfig.ConfigFilePath, element, replacement);
                 var config = new ServerConfig(new FileService());
                 Assert.Equal(BackupResources.DefaultBackupFolderName, config.BackupShareFolderName);
 
