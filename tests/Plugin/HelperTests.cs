@@ -21,6 +21,9 @@ namespace Tests.Plugin
             var capped = DataUnitUtility.GetCalculatedUnit(5.0 * 1024 * 1024 * 1024, ByteUnits, 1024f, 1024.0);
             Assert.Equal(Unit.MB, capped.Item2);
             Assert.Equal(5120f, capped.Item1, 3);
+
+            var kbFromBytes = DataUnitUtility.GetCalculatedUnit(1536UL, ByteUnits, 999f, 1024UL);
+            Assert.Equal(Tuple.Create(1.5f, Unit.KB), kbFromBytes);
         }
 
         [Fact]

@@ -155,7 +155,7 @@ namespace VideoOS.Reporting.Web.Plugin.Alarm
         public IntercommunicationReportServer[] Servers()
         {
             List<IntercommunicationReportServer> results = new List<IntercommunicationReportServer>();
-            if (_report != null)
+            if (_report != null && _report.Servers != null)
             {
                 results.AddRange(_report.Servers);
             }

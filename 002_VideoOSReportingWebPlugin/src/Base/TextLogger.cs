@@ -28,10 +28,16 @@ namespace VideoOS.Reporting.Web.Plugin.Base
             else
             {
                 // The handler is attached only while GetLogger runs and is removed straight after,
-                // so only this logger's file parameters get rewritten.
+                // also when it throws, so only this logger's file parameters get rewritten.
                 LogManager.ModifyLogParameter += HandleModifyLogParameter;
-                _logger = LogManager.GetLogger(this.LoggerConfigName);
-                LogManager.ModifyLogParameter -= HandleModifyLogParameter;
+                try
+                {
+                    _logger = LogManager.GetLogger(this.LoggerConfigName);
+                }
+                finally
+                {
+                    LogManager.ModifyLogParameter -= HandleModifyLogParameter;
+                }
             }
         }
         

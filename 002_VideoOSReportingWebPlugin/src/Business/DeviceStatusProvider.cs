@@ -345,14 +345,23 @@ namespace VideoOS.Reporting.Web.Plugin.Business
         }
 
         /// <summary>
-        /// Clears the caches without taking their locks. Refresh tasks still running will write
-        /// their entries back when they finish.
+        /// Clears the caches, each under its lock. Refresh tasks still running will write their
+        /// entries back when they finish.
         /// </summary>
         internal static void ClearAllCache()
         {
-            DeviceStatusCacheByRecorderDic.Clear();
-            DeviceStatusCacheByDevGroupDic.Clear();
-            DeviceStatusCacheByDeviceDic.Clear();
+            lock (DeviceStatusCacheByRecorderDic)
+            {
+                DeviceStatusCacheByRecorderDic.Clear();
+            }
+            lock (DeviceStatusCacheByDevGroupDic)
+            {
+                DeviceStatusCacheByDevGroupDic.Clear();
+            }
+            lock (DeviceStatusCacheByDeviceDic)
+            {
+                DeviceStatusCacheByDeviceDic.Clear();
+            }
         }
     }
 }

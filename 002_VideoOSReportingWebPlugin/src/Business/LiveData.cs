@@ -39,7 +39,10 @@ namespace VideoOS.Reporting.Web.Plugin.Business
         /// </summary>
         internal static void ResetCache()
         {
-            _maxValue = new Dictionary<Tuple<string, string, string, string>, int>();
+            lock (_maxValue)
+            {
+                _maxValue.Clear();
+            }
             _liveDataCache = new LiveDataCache<Tuple<string, string, string, string>, float>();
         }
 
@@ -90,6 +93,11 @@ namespace VideoOS.Reporting.Web.Plugin.Business
 
             lock (_maxValue)
             {
+                // A reset since the first section has dropped the key.
+                if (!_maxValue.ContainsKey(key))
+                {
+                    _maxValue.Add(key, defaultMaxValue);
+                }
                 // The maximum ratchets up and never down until ResetCache. For example, a reading
                 // of 12.3 over a maximum of 10 sets it to 13.
                 if (value > _maxValue[key])

@@ -24,15 +24,14 @@ namespace VideoOS.Reporting.Web.Plugin.DataAccess
 
                 BindGuidType("@recorder_id", recorderId);
 
-                // The reader is used only to test for a first row; the address itself comes from a
-                // separate ExecuteScalar call, so the procedure runs twice per lookup.
-                if (!ExecuteReader().Read())
+                var reader = ExecuteReader();
+                if (!reader.Read())
                 {
                     return null;
                 }
 
-                // The cast throws if the scalar comes back as something other than a string.
-                return (string)ExecuteScalar();
+                // The cast throws if the first column comes back as something other than a string.
+                return (string)reader[0];
             }
             catch (System.Data.SqlClient.SqlException ex)
             {

@@ -65,14 +65,14 @@ namespace VideoOS.Reporting.Web.Plugin.Live
             if (units == null)
                 throw new ArgumentNullException("units");
             int unitsIndex = 0;
-            while (value > maxValue && unitsIndex < (units.Length - 1))
+            // Decimal keeps the fraction, e.g. 1536 with factor 1024 gives 1.5.
+            Decimal valueAsDecimal = new Decimal(value);
+            while (valueAsDecimal > new Decimal(maxValue) && unitsIndex < (units.Length - 1))
             {
-                // Integer division here drops the fraction, e.g. 1536 with factor 1024 gives 1,
-                // not 1.5.
-                value = value / factor;
+                valueAsDecimal = valueAsDecimal / factor;
                 unitsIndex++;
             }
-            return new Tuple<float, Unit>(value, units[unitsIndex]);
+            return new Tuple<float, Unit>((float)valueAsDecimal, units[unitsIndex]);
         }
 
         /// <summary>
