@@ -158,7 +158,6 @@ namespace Server.UACParts
 				serverNode.AppendChild(xmlDocument.CreateNode(XmlNodeType.Element, "backup", null));
 				backupNodes = serverNode["backup"];
 				backupNodes.AppendChild(xmlDocument.CreateNode(XmlNodeType.Element, "sharename", null));
-				backupNodes.AppendChild(xmlDocument.CreateNode(XmlNodeType.Element, "folderpath", null));
 			}
 
 			if (backupNodes["folderpath"] == null)
