@@ -624,33 +624,33 @@ namespace Server.UACParts
                 else
                     PresentWarningIfNotSuppressed(suppressWarnings, Properties.Resources.DialogRestoreIISStartError, null);
             }
-            catch (System.Security.SecurityException e1)
+            catch (System.Security.SecurityException ex)
             {
-                PresentWarningIfNotSuppressed(suppressWarnings, Properties.Resources.DialogRestoreIISStartError, e1);
+                PresentWarningIfNotSuppressed(suppressWarnings, Properties.Resources.DialogRestoreIISStartError, ex);
             }
-            catch (System.IO.IOException e2)
+            catch (System.IO.IOException ex)
             {
-                PresentWarningIfNotSuppressed(suppressWarnings, Properties.Resources.DialogRestoreIISStartError, e2);
+                PresentWarningIfNotSuppressed(suppressWarnings, Properties.Resources.DialogRestoreIISStartError, ex);
             }
-            catch (System.ArgumentException e3)
+            catch (System.ArgumentException ex)
             {
-                PresentWarningIfNotSuppressed(suppressWarnings, Properties.Resources.DialogRestoreIISStartError, e3);
+                PresentWarningIfNotSuppressed(suppressWarnings, Properties.Resources.DialogRestoreIISStartError, ex);
             }
-            catch (System.FormatException e4)
+            catch (System.FormatException ex)
             {
-                PresentWarningIfNotSuppressed(suppressWarnings, Properties.Resources.DialogRestoreIISStartError, e4);
+                PresentWarningIfNotSuppressed(suppressWarnings, Properties.Resources.DialogRestoreIISStartError, ex);
             }
-            catch (System.OverflowException e5)
+            catch (System.OverflowException ex)
             {
-                PresentWarningIfNotSuppressed(suppressWarnings, Properties.Resources.DialogRestoreIISStartError, e5);
+                PresentWarningIfNotSuppressed(suppressWarnings, Properties.Resources.DialogRestoreIISStartError, ex);
             }
-            catch (DirectoryServicesCOMException e6)
+            catch (DirectoryServicesCOMException ex)
             {
-                PresentWarningIfNotSuppressed(suppressWarnings, Properties.Resources.DialogRestoreIISStartError, e6);
+                PresentWarningIfNotSuppressed(suppressWarnings, Properties.Resources.DialogRestoreIISStartError, ex);
             }
-            catch (TargetInvocationException e7)
+            catch (TargetInvocationException ex)
             {
-                PresentWarningIfNotSuppressed(suppressWarnings, Properties.Resources.DialogRestoreIISStartError, e7);
+                PresentWarningIfNotSuppressed(suppressWarnings, Properties.Resources.DialogRestoreIISStartError, ex);
             }
         }
 
@@ -684,33 +684,33 @@ namespace Server.UACParts
                 else
                     PresentWarningIfNotSuppressed(suppressWarnings, Properties.Resources.DialogRestoreIISStopError, null);
             }
-            catch (System.Security.SecurityException e1)
+            catch (System.Security.SecurityException ex)
             {
-                PresentWarningIfNotSuppressed(suppressWarnings, Properties.Resources.DialogRestoreIISStopError, e1);
+                PresentWarningIfNotSuppressed(suppressWarnings, Properties.Resources.DialogRestoreIISStopError, ex);
             }
-            catch (System.IO.IOException e2)
+            catch (System.IO.IOException ex)
             {
-                PresentWarningIfNotSuppressed(suppressWarnings, Properties.Resources.DialogRestoreIISStopError, e2);
+                PresentWarningIfNotSuppressed(suppressWarnings, Properties.Resources.DialogRestoreIISStopError, ex);
             }
-            catch (System.ArgumentException e3)
+            catch (System.ArgumentException ex)
             {
-                PresentWarningIfNotSuppressed(suppressWarnings, Properties.Resources.DialogRestoreIISStopError, e3);
+                PresentWarningIfNotSuppressed(suppressWarnings, Properties.Resources.DialogRestoreIISStopError, ex);
             }
-            catch (System.FormatException e4)
+            catch (System.FormatException ex)
             {
-                PresentWarningIfNotSuppressed(suppressWarnings, Properties.Resources.DialogRestoreIISStopError, e4);
+                PresentWarningIfNotSuppressed(suppressWarnings, Properties.Resources.DialogRestoreIISStopError, ex);
             }
-            catch (System.OverflowException e5)
+            catch (System.OverflowException ex)
             {
-                PresentWarningIfNotSuppressed(suppressWarnings, Properties.Resources.DialogRestoreIISStopError, e5);
+                PresentWarningIfNotSuppressed(suppressWarnings, Properties.Resources.DialogRestoreIISStopError, ex);
             }
-            catch (DirectoryServicesCOMException e6)
+            catch (DirectoryServicesCOMException ex)
             {
-                PresentWarningIfNotSuppressed(suppressWarnings, Properties.Resources.DialogRestoreIISStopError, e6);
+                PresentWarningIfNotSuppressed(suppressWarnings, Properties.Resources.DialogRestoreIISStopError, ex);
             }
-            catch (TargetInvocationException e7)
+            catch (TargetInvocationException ex)
             {
-                PresentWarningIfNotSuppressed(suppressWarnings, Properties.Resources.DialogRestoreIISStopError, e7);
+                PresentWarningIfNotSuppressed(suppressWarnings, Properties.Resources.DialogRestoreIISStopError, ex);
             }
         }
 

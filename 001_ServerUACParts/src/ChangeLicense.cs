@@ -104,12 +104,12 @@ namespace Server.UACParts
                 using (ServerConnection serverConnection = new ServerConnection(serverConfig.VmoServerName))
                 {
                     serverConnection.ServerPort = serverConfig.VmoServerPort;
-                    using (VmoClient lp = new VmoClient(serverConnection))
+                    using (VmoClient vmoClient = new VmoClient(serverConnection))
                     {
                         // This stores the server's licence RSA key in a static property, so it
                         // stays set for the rest of the process. It is set before the licence file
                         // is read below.
-                        VideoOS.Utilities.Cryptography.Keys.SiteSpecificPrivatePublicKey = lp.ManagementServer.GetSystemSetting("LicenseRsaKey");
+                        VideoOS.Utilities.Cryptography.Keys.SiteSpecificPrivatePublicKey = vmoClient.ManagementServer.GetSystemSetting("LicenseRsaKey");
                         //Try reading the differently format Software license code.
                         String slc;
                         try
@@ -133,7 +133,7 @@ namespace Server.UACParts
 
                         // Validate reports a bad code by throwing. Those exceptions are caught
                         // below, and the three validation failures share one message.
-                        SLC.Validate(slc, OemResources.Instance.App.VendorCode, lp.ManagementServer.Version.Major, lp.ManagementServer.Version.Minor);
+                        SLC.Validate(slc, OemResources.Instance.App.VendorCode, vmoClient.ManagementServer.Version.Major, vmoClient.ManagementServer.Version.Minor);
                     }
                 }
             }

@@ -683,9 +683,9 @@ namespace Server.UACParts
                                         e.EnglishErrorDescription,
                                         errorParameters));
                             }
-                            catch (UnknownRestoreException ex2)
+                            catch (UnknownRestoreException ex)
                             {
-                                exception = ex2;
+                                exception = ex;
                             }
                         }
                     
@@ -813,43 +813,43 @@ namespace Server.UACParts
 			if (registeredServicesA.Count != registeredServicesB.Count)
 				return false;
 
-            foreach (var listA in registeredServicesA)
+            foreach (var serviceA in registeredServicesA)
 		    {
                 // This stays true when no entry in B has the same InstanceId, which makes the
                 // lists unequal.
                 var removed = true;
-                foreach (var listB in registeredServicesB)
+                foreach (var serviceB in registeredServicesB)
                 {
-                    if (listA.InstanceId == listB.InstanceId)
+                    if (serviceA.InstanceId == serviceB.InstanceId)
                     {
                         removed = false;
-                        if (listA.Description != listB.Description)
+                        if (serviceA.Description != serviceB.Description)
                             return false;
-                        if (listA.CustomData != listB.CustomData)
+                        if (serviceA.CustomData != serviceB.CustomData)
                             return false;
-                        if (listA.Enabled != listB.Enabled)
+                        if (serviceA.Enabled != serviceB.Enabled)
                             return false;
-                        if (listA.Name != listB.Name)
+                        if (serviceA.Name != serviceB.Name)
                             return false;
-                        if (listA.Trusted != listB.Trusted)
+                        if (serviceA.Trusted != serviceB.Trusted)
                             return false;
-                        if (listA.TypeId != listB.TypeId)
+                        if (serviceA.TypeId != serviceB.TypeId)
                             return false;
-                        if (listA.Addresses == null && listB.Addresses == null)
+                        if (serviceA.Addresses == null && serviceB.Addresses == null)
                             break;
-                        if (listA.Addresses == null || listB.Addresses == null)
+                        if (serviceA.Addresses == null || serviceB.Addresses == null)
                             return false;
-                        if (listA.Addresses.Count != listB.Addresses.Count)
+                        if (serviceA.Addresses.Count != serviceB.Addresses.Count)
                             return false;
                         // Ensure enumeration from top level object in the same way (orderby)
-                        var aList = listA.Addresses.ToList().OrderBy(a => a.URL).ToList();
-                        var bList = listB.Addresses.ToList().OrderBy(a => a.URL).ToList();
-                        // Check equal the address collection in listA[].
-                        foreach (var a in aList)
+                        var addressesA = serviceA.Addresses.ToList().OrderBy(a => a.URL).ToList();
+                        var addressesB = serviceB.Addresses.ToList().OrderBy(a => a.URL).ToList();
+                        // Check equal the address collection in serviceA.
+                        foreach (var a in addressesA)
                         {
                             bool found = false;
-                            // With all the elements of subcollection in listB[];
-                            foreach (var b in bList)
+                            // With all the elements of subcollection in serviceB;
+                            foreach (var b in addressesB)
                             {
                                 // With the null-conditional operator, two null URLs compare as
                                 // equal.
@@ -883,11 +883,11 @@ namespace Server.UACParts
 			var log = new LogComponent("nooutput");
 			log.Enable = false;
 			var userTask = new VideoOS.Server.Admin.Tasks.DatabaseUserTask(log);
-		    foreach (var t in serviceAccounts)
+		    foreach (var serviceAccount in serviceAccounts)
 		    {
 
 		        userTask.AddUser(sqlConnectionManager.ServerName, sqlConnectionManager.DatabaseName,
-		            new VideoOS.Server.Admin.Utilities.AccountInfo(t, null, false));
+		            new VideoOS.Server.Admin.Utilities.AccountInfo(serviceAccount, null, false));
 
 		    }
 		    // The Windows user running the restore is made a database admin after the service

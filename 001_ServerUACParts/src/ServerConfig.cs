@@ -43,15 +43,15 @@ namespace Server.UACParts
 
 			// A missing VMOCommunication element leaves the name null and the port at -1, so -1
 			// means "not configured" to callers.
-			var vmoCommunicationNodes = xmlDocument.SelectSingleNode("server/VMOCommunication") as XmlElement;
-			if (vmoCommunicationNodes == null)
+			var vmoCommunicationNode = xmlDocument.SelectSingleNode("server/VMOCommunication") as XmlElement;
+			if (vmoCommunicationNode == null)
 			{
 				VmoServerName = null;
 				VmoServerPort = -1;
 			}
 			else
 			{
-				var serverNameNode = vmoCommunicationNodes["ServerName"];
+				var serverNameNode = vmoCommunicationNode["ServerName"];
 				if (serverNameNode != null)
 				{
 					VmoServerName = serverNameNode.InnerText;
@@ -59,7 +59,7 @@ namespace Server.UACParts
 
 				// If ServerName is present but Port is absent, the port still falls back to -1; a
 				// present but non-numeric Port throws FormatException instead.
-				var portNode = vmoCommunicationNodes["Port"];
+				var portNode = vmoCommunicationNode["Port"];
 				if (portNode != null)
 				{
 					VmoServerPort = Convert.ToInt32(portNode.InnerText, CultureInfo.InvariantCulture);
@@ -79,15 +79,15 @@ namespace Server.UACParts
 			}
 			SqlConnectionManager = new SqlConnectionManager(sqlConnection);
 
-			var backupNodes = xmlDocument.SelectSingleNode("server/backup") as XmlElement;
-			if (backupNodes == null)
+			var backupNode = xmlDocument.SelectSingleNode("server/backup") as XmlElement;
+			if (backupNode == null)
 			{
 				BackupShareFolderName = BackupResources.DefaultBackupFolderName;
 				BackupShareFolderPath = BackupResources.DefaultBackupFolderPath;
 			}
 			else
 			{
-				var shareNameNode = backupNodes["sharename"];
+				var shareNameNode = backupNode["sharename"];
 				// An empty element counts as missing, so an empty sharename or folderpath falls
 				// back to the defaults.
 				if (shareNameNode != null && !String.IsNullOrEmpty(shareNameNode.InnerText))
@@ -99,7 +99,7 @@ namespace Server.UACParts
 					BackupShareFolderName = BackupResources.DefaultBackupFolderName;
 				}
 
-				var folderPathNode = backupNodes["folderpath"];
+				var folderPathNode = backupNode["folderpath"];
 				if (folderPathNode != null && !String.IsNullOrEmpty(folderPathNode.InnerText))
 				{
 					BackupShareFolderPath = folderPathNode.InnerText;
@@ -152,20 +152,20 @@ namespace Server.UACParts
 			}
 
 			var serverNode = xmlDocument["server"];
-			var backupNodes = serverNode["backup"];
-			if (backupNodes == null)
+			var backupNode = serverNode["backup"];
+			if (backupNode == null)
 			{
 				serverNode.AppendChild(xmlDocument.CreateNode(XmlNodeType.Element, "backup", null));
-				backupNodes = serverNode["backup"];
-				backupNodes.AppendChild(xmlDocument.CreateNode(XmlNodeType.Element, "sharename", null));
+				backupNode = serverNode["backup"];
+				backupNode.AppendChild(xmlDocument.CreateNode(XmlNodeType.Element, "sharename", null));
 			}
 
-			if (backupNodes["folderpath"] == null)
+			if (backupNode["folderpath"] == null)
 			{
-				backupNodes.AppendChild(xmlDocument.CreateNode(XmlNodeType.Element, "folderpath", null));
+				backupNode.AppendChild(xmlDocument.CreateNode(XmlNodeType.Element, "folderpath", null));
 			}
 
-			backupNodes["folderpath"].InnerText = backupFolderPath;
+			backupNode["folderpath"].InnerText = backupFolderPath;
 			BackupShareFolderPath = backupFolderPath;
 
 			// FileMode.Create truncates the existing file before the document is written back.

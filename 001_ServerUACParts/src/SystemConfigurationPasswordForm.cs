@@ -10,32 +10,32 @@ namespace Server.UACParts
     public partial class SystemConfigurationPasswordForm : HelpForm
     {
         /// <summary>
-        /// The view model lives as the DataContext of the hosted WPF window. The getter returns
+        /// The view model lives as the DataContext of the hosted WPF control. The getter returns
         /// null when the DataContext is missing or of another type.
         /// </summary>
         public SystemConfigurationPasswordViewModel ViewModel
         {
-            get => _wpfWindow.DataContext as SystemConfigurationPasswordViewModel;
-            set => _wpfWindow.DataContext = value;
+            get => _wpfControl.DataContext as SystemConfigurationPasswordViewModel;
+            set => _wpfControl.DataContext = value;
         }
         
-        private SystemConfigurationPasswordControl _wpfWindow;
+        private SystemConfigurationPasswordControl _wpfControl;
         
         public SystemConfigurationPasswordForm()
         {
             InitializeComponent();
-            _wpfWindow = new SystemConfigurationPasswordControl();
-            _wpfWindow.InitializeComponent();
+            _wpfControl = new SystemConfigurationPasswordControl();
+            _wpfControl.InitializeComponent();
 
-            _wpfWindow.btnHelp.Click += (s, e) => { ShowHelp(); };
+            _wpfControl.btnHelp.Click += (s, e) => { ShowHelp(); };
             // Close always gives OK, whether or not IsSuccess was set, so the dialog result alone
             // does not show that a password was applied.
-            _wpfWindow.btnClose.Click += (s, e) => { DialogResult = System.Windows.Forms.DialogResult.OK; };
-            _wpfWindow.btnCancel.Click += (s, e) => { DialogResult = System.Windows.Forms.DialogResult.Cancel; };
+            _wpfControl.btnClose.Click += (s, e) => { DialogResult = System.Windows.Forms.DialogResult.OK; };
+            _wpfControl.btnCancel.Click += (s, e) => { DialogResult = System.Windows.Forms.DialogResult.Cancel; };
 
-            // The WPF window only becomes visible once it is attached to the designer's
+            // The WPF control only becomes visible once it is attached to the designer's
             // ElementHost, and its buttons are wired before that.
-            elementHost1.Child = _wpfWindow;
+            elementHost1.Child = _wpfControl;
         }
     }
 
