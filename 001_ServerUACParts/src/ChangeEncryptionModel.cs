@@ -68,7 +68,7 @@ namespace Server.UACParts
         /// The registry default and the empty check both fall back to website id "1", so callers
         /// never receive null or an empty id.
         /// </summary>
-        public string ConfiguredWebSiteId => Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\VideoOS\Installation\Server", "WebSiteId", "1") as string is string configuredWebSiteId && !string.IsNullOrEmpty(configuredWebSiteId) ? configuredWebSiteId : "1";
+        public string ConfiguredWebSiteId => Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\VideoOS\Installation\Server", "WebSiteId", "1") is string configuredWebSiteId && !string.IsNullOrEmpty(configuredWebSiteId) ? configuredWebSiteId : "1";
         public IServerConfig ServerConfig { get; }
 
         public ChangeEncryptionModel()

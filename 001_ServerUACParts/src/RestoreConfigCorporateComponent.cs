@@ -23,7 +23,7 @@ namespace Server.UACParts
         /// <param name="serverLogic">The server logic.</param>
         /// <param name="sqlConnectionManager">The SQL connection.</param>
         public RestoreConfigCorporateComponent(ServerLogic serverLogic, ISqlConnectionManager sqlConnectionManager)
-            : base(serverLogic, sqlConnectionManager, BackupResources.SurveillanceBackupFileName, "Corporate")
+            : base(serverLogic, sqlConnectionManager, BackupResources.SurveillanceBackupFileName, Name)
         {
         }
 
