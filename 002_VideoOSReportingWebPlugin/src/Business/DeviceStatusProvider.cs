@@ -25,8 +25,8 @@ namespace VideoOS.Reporting.Web.Plugin.Business
         private static Dictionary<Guid, CacheEntry<List<DeviceStatus>>> DeviceStatusCacheByDeviceDic = new Dictionary<Guid, CacheEntry<List<DeviceStatus>>>();
 
         /// <summary>
-        /// The freshness checks below use literal 10- and 100-second spans rather than this
-        /// constant.
+        /// Seconds before a cached entry counts as stale; the purge below uses a literal
+        /// 100-second span.
         /// </summary>
         private const int CacheRetention = 10;
 
@@ -42,7 +42,7 @@ namespace VideoOS.Reporting.Web.Plugin.Business
                     // PendingUpdate keeps at most one refresh task per key in flight; it is
                     // cleared only when the task swaps in a new entry or resets the flag after a
                     // failure.
-                    if (!cacheEntry.PendingUpdate && DateTime.UtcNow - cacheEntry.Timestamp > TimeSpan.FromSeconds(10))
+                    if (!cacheEntry.PendingUpdate && DateTime.UtcNow - cacheEntry.Timestamp > TimeSpan.FromSeconds(CacheRetention))
                     {
                         // start update task
                         cacheEntry.PendingUpdate = true;
@@ -106,7 +106,7 @@ namespace VideoOS.Reporting.Web.Plugin.Business
             {
                 if (DeviceStatusCacheByDevGroupDic.TryGetValue(cameraGroupId, out cacheEntry))
                 {
-                    if (!cacheEntry.PendingUpdate && DateTime.UtcNow - cacheEntry.Timestamp > TimeSpan.FromSeconds(10))
+                    if (!cacheEntry.PendingUpdate && DateTime.UtcNow - cacheEntry.Timestamp > TimeSpan.FromSeconds(CacheRetention))
                     {
                         // start update task
                         cacheEntry.PendingUpdate = true;
@@ -163,7 +163,7 @@ namespace VideoOS.Reporting.Web.Plugin.Business
             {
                 if (DeviceStatusCacheByDeviceDic.TryGetValue(cameraId, out cacheEntry))
                 {
-                    if (!cacheEntry.PendingUpdate && DateTime.UtcNow - cacheEntry.Timestamp > TimeSpan.FromSeconds(10))
+                    if (!cacheEntry.PendingUpdate && DateTime.UtcNow - cacheEntry.Timestamp > TimeSpan.FromSeconds(CacheRetention))
                     {
                         // start update task
                         cacheEntry.PendingUpdate = true;
