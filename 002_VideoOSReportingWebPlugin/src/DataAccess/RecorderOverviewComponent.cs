@@ -199,14 +199,14 @@ namespace VideoOS.Reporting.Web.Plugin.DataAccess
                 retVal.DiskName = DriveName.GetString(reader, true, "");
 
                 var mediaDataUsed = MediaDataUsed.GetInt64(reader, true, 0);
-                var mdu = DataUnitUtility.GetCalculatedUnit(mediaDataUsed, new Unit[] { Unit.Bytes, Unit.KB, Unit.MB, Unit.GB }, (long)1024, (long)1024);
+                var mdu = DataUnitUtility.GetCalculatedUnit(mediaDataUsed, new Unit[] { Unit.Bytes, Unit.KB, Unit.MB, Unit.GB }, 1024, 1024);
                 retVal.MediaDataUsed.Raw = mediaDataUsed;
                 retVal.MediaDataUsed.Unit = mdu.Item2;
                 retVal.MediaDataUsed.Value = mdu.Item1;
                 retVal.MediaDataUsed.InstanceId = MediaDataUsedInstanceId.GetInt32(reader, true, -1);
 
                 var otherDataUsed = OtherDataUsed.GetInt64(reader, true, 0);
-                var odu = DataUnitUtility.GetCalculatedUnit(otherDataUsed, new Unit[] { Unit.Bytes, Unit.KB, Unit.MB, Unit.GB }, (long)1024, (long)1024);
+                var odu = DataUnitUtility.GetCalculatedUnit(otherDataUsed, new Unit[] { Unit.Bytes, Unit.KB, Unit.MB, Unit.GB }, 1024, 1024);
                 retVal.OtherDataUsed.Raw = otherDataUsed;
                 retVal.OtherDataUsed.Unit = odu.Item2;
                 retVal.OtherDataUsed.Value = odu.Item1;
@@ -214,7 +214,7 @@ namespace VideoOS.Reporting.Web.Plugin.DataAccess
 
 
                 var freeData = FreeData.GetInt64(reader, true, 0);
-                var fd = DataUnitUtility.GetCalculatedUnit(freeData, new Unit[] { Unit.Bytes, Unit.KB, Unit.MB, Unit.GB }, (long)1024, (long)1024);
+                var fd = DataUnitUtility.GetCalculatedUnit(freeData, new Unit[] { Unit.Bytes, Unit.KB, Unit.MB, Unit.GB }, 1024, 1024);
 
                 retVal.FreeData.Raw = freeData;
                 retVal.FreeData.Unit = fd.Item2;
@@ -224,7 +224,7 @@ namespace VideoOS.Reporting.Web.Plugin.DataAccess
                 // Total size keeps its byte value and a scaled copy with its unit, instead of a
                 // counter.
                 var totalSize = TotalSize.GetInt64(reader, true, 0);
-                var td = DataUnitUtility.GetCalculatedUnit(totalSize, new Unit[] { Unit.Bytes, Unit.KB, Unit.MB, Unit.GB }, (long)1024, (long)1024);
+                var td = DataUnitUtility.GetCalculatedUnit(totalSize, new Unit[] { Unit.Bytes, Unit.KB, Unit.MB, Unit.GB }, 1024, 1024);
                 retVal.TotalDataSize = td.Item1;
                 retVal.TotalDataSizeUnit = td.Item2;
                 retVal.TotalSizeInBytes = totalSize;
@@ -264,7 +264,7 @@ namespace VideoOS.Reporting.Web.Plugin.DataAccess
 
                 var adapterTotal = AdapterTotal.GetDouble(reader, true, 0);
                 retVal.AdapterTotal.Raw = adapterTotal;
-                var at = DataUnitUtility.GetCalculatedUnit(adapterTotal, new Unit[] { Unit.BytesSec, Unit.KBSec, Unit.MBSec }, (float)1024, (double)1024);
+                var at = DataUnitUtility.GetCalculatedUnit(adapterTotal, new Unit[] { Unit.BytesSec, Unit.KBSec, Unit.MBSec }, 1024, 1024);
                 retVal.AdapterTotal.Unit = at.Item2;
                 retVal.AdapterTotal.Value = at.Item1;
                 retVal.AdapterTotal.InstanceId = AdapterTotalInstanceId.GetInt32(reader, true, 0);
@@ -273,7 +273,7 @@ namespace VideoOS.Reporting.Web.Plugin.DataAccess
                 var adapterReceived = AdapterReceived.GetDouble(reader, true, 0);
                 retVal.AdapterReceived.Raw = adapterReceived;
 
-                var ar = DataUnitUtility.GetCalculatedUnit(adapterReceived, new Unit[] { Unit.BytesSec, Unit.KBSec, Unit.MBSec }, (float)1024, (double)1024);
+                var ar = DataUnitUtility.GetCalculatedUnit(adapterReceived, new Unit[] { Unit.BytesSec, Unit.KBSec, Unit.MBSec }, 1024, 1024);
                 retVal.AdapterReceived.Unit = ar.Item2;
                 retVal.AdapterReceived.Value = ar.Item1;
                 retVal.AdapterReceived.InstanceId = AdapterRecievedInstanceId.GetInt32(reader, true, 0);
@@ -281,7 +281,7 @@ namespace VideoOS.Reporting.Web.Plugin.DataAccess
 
                 var adapterSent = AdapterSent.GetDouble(reader, true, 0);
                 retVal.AdapterSent.Raw = adapterSent;
-                var asd = DataUnitUtility.GetCalculatedUnit(adapterSent, new Unit[] { Unit.BytesSec, Unit.KBSec, Unit.MBSec }, (float)1024, (double)1024);
+                var asd = DataUnitUtility.GetCalculatedUnit(adapterSent, new Unit[] { Unit.BytesSec, Unit.KBSec, Unit.MBSec }, 1024, 1024);
                 retVal.AdapterSent.Unit = asd.Item2;
                 retVal.AdapterSent.Value = asd.Item1;
                 retVal.AdapterSent.InstanceId = AdapterSentInstanceId.GetInt32(reader, true, 0);
@@ -319,7 +319,7 @@ namespace VideoOS.Reporting.Web.Plugin.DataAccess
                 retVal.IsDefault = IsDefaultStorage.GetBoolean(reader);
 
                 var storageSize = StorageSize.GetInt64(reader);
-                var ss = DataUnitUtility.GetCalculatedUnit(storageSize, new Unit[] { Unit.MB, Unit.GB, Unit.TB }, (long)1024, (long)1024);
+                var ss = DataUnitUtility.GetCalculatedUnit(storageSize, new Unit[] { Unit.MB, Unit.GB, Unit.TB }, 1024, 1024);
                 retVal.Size = ss.Item1;
                 retVal.SizeUnit = ss.Item2;
                 // Turns megabytes into bytes so the later percentage uses the same unit as
@@ -330,7 +330,7 @@ namespace VideoOS.Reporting.Web.Plugin.DataAccess
                 retVal.RecordingRetain = RecRetain.GetInt32(reader);
 
                 long storageUsed = StorageUsed.GetInt64(reader);
-                var su = DataUnitUtility.GetCalculatedUnit(storageUsed, new Unit[] { Unit.Bytes, Unit.KB, Unit.MB, Unit.GB, Unit.TB }, (long)1024, (long)1024);
+                var su = DataUnitUtility.GetCalculatedUnit(storageUsed, new Unit[] { Unit.Bytes, Unit.KB, Unit.MB, Unit.GB, Unit.TB }, 1024, 1024);
                 retVal.Used = su.Item1;
                 retVal.UsedUnit = su.Item2;
                 retVal.MaxRetain = MaxRetain.GetInt32(reader);
