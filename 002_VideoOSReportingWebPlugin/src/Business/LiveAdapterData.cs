@@ -104,9 +104,8 @@ namespace VideoOS.Reporting.Web.Plugin.Business
             try
             {
                 serviceLogger.LogToServerLog(String.Format(CultureInfo.InvariantCulture, "LiveAdapterData, query counters for: '{0}'", hostname), LogType.Debug);
-                string name = AdapterCategoryName;
                 string[] counterNames = { AdapterSentCounterName, AdapterReceivedCounterName, AdapterBandwidthCounterName };
-                var counterValues = LiveDataAgent.GetPerformanceCounterValues(hostname, name, counterNames);
+                var counterValues = LiveDataAgent.GetPerformanceCounterValues(hostname, AdapterCategoryName, counterNames);
                 var adapterHost = GetAdapterCounterAdapterResultHost(counterValues);
                 _liveDataAdapterHostCache.UpdateCache(hostname, adapterHost);
             }
