@@ -113,9 +113,8 @@ namespace VideoOS.Reporting.Web.Plugin.Alarm
                 throw new InvalidParameterException("TimeZone");
             }
 
-            // Guid values cannot be null, so there is nothing to reject here; Guid.Empty passes.
-            _ = SessionId;
-            _ = WcfSessionId;
+            // SessionId and WcfSessionId are Guids, which cannot be null, so there is nothing to
+            // reject for them; Guid.Empty passes.
         }
 
         /// <summary>
