@@ -61,10 +61,10 @@ namespace VideoOS.Reporting.Web.Plugin.Communication
         {
             var cmdSvcProxy = GetServerCommandServiceProxy();
             cmdSvcProxy.UseDefaultCredentials = true;
-            UserInfo uInfo = null;
+            UserInfo userInfo = null;
             try
             {
-                uInfo = cmdSvcProxy.GetUserInfo(token);
+                userInfo = cmdSvcProxy.GetUserInfo(token);
             }
             catch (Exception e)
             {
@@ -76,23 +76,23 @@ namespace VideoOS.Reporting.Web.Plugin.Communication
             }
 
             // A null reply yields an identity with every field null, not an exception.
-            if (uInfo == null)
+            if (userInfo == null)
             {
                 return new IdentityTokenInfo(null, null, null);
             }
 
-            return new IdentityTokenInfo(token, uInfo.name, uInfo.sid);
+            return new IdentityTokenInfo(token, userInfo.name, userInfo.sid);
         }
 
         internal static string GetCorporateToken(System.Net.ICredentials credentials, IServiceLogger serviceLogger)
         {
             var cmdSvcProxy = GetServerCommandServiceProxy();
             cmdSvcProxy.Credentials = credentials;
-            LoginInfo logInfo = null;
+            LoginInfo loginInfo = null;
             try
             {
                 // Failures are logged and turn into a null token instead of an exception.
-                logInfo = cmdSvcProxy.Login(Guid.Empty, string.Empty);
+                loginInfo = cmdSvcProxy.Login(Guid.Empty, string.Empty);
             }
             catch (Exception e)
             {
@@ -100,11 +100,11 @@ namespace VideoOS.Reporting.Web.Plugin.Communication
                 serviceLogger.LogToServerLog(e, null, LogType.Error);
             }
 
-            if (logInfo == null)
+            if (loginInfo == null)
             {
                 return null;
             }
-            return logInfo.Token;
+            return loginInfo.Token;
         }
 
         private static void GetSecurityToken(System.Net.ICredentials credentials, IServiceLogger serviceLogger)
@@ -115,10 +115,10 @@ namespace VideoOS.Reporting.Web.Plugin.Communication
             SecurityToken securityToken = null;
             try
             {
-                var logInfo = cmdSvcProxy.Login(Guid.Empty, string.Empty);
+                var loginInfo = cmdSvcProxy.Login(Guid.Empty, string.Empty);
                 // TimeToLive is in microseconds and one tick is 100 ns, so multiply by 10. For
                 // example, 3,600,000,000 µs gives one hour.
-                securityToken = new SecurityToken(logInfo.Token, logInfo.RegistrationTime, TimeSpan.FromTicks(logInfo.TimeToLive.MicroSeconds * 10));
+                securityToken = new SecurityToken(loginInfo.Token, loginInfo.RegistrationTime, TimeSpan.FromTicks(loginInfo.TimeToLive.MicroSeconds * 10));
             }
             catch (Exception e)
             {
