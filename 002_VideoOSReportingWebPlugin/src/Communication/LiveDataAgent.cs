@@ -35,8 +35,8 @@ namespace VideoOS.Reporting.Web.Plugin.Communication
                 {
                     // One remote call per counter name; a null instance name asks for all
                     // instances of the counter.
-                    var lst = client.GetPerformanceCounterValues(categoryName, counterName, null, ConfigSettings.DataCollectorSampleFrequenceInSec);
-                    pcResult.AddRange(lst);
+                    var counterValues = client.GetPerformanceCounterValues(categoryName, counterName, null, ConfigSettings.DataCollectorSampleFrequenceInSec);
+                    pcResult.AddRange(counterValues);
                 }
 
                 client.Close();
@@ -79,11 +79,11 @@ namespace VideoOS.Reporting.Web.Plugin.Communication
             try
             {
                 client = new LiveDataCollectionClient(hostname);
-                var value = client.GetPerformanceCounterValues(categoryName, counterName, instanceName, ConfigSettings.DataCollectorSampleFrequenceInSec);
+                var values = client.GetPerformanceCounterValues(categoryName, counterName, instanceName, ConfigSettings.DataCollectorSampleFrequenceInSec);
                 client.Close();
                 // Only the first returned value is used; an empty result throws and is rethrown to
                 // the caller.
-                return value[0].CalculatedValue;
+                return values[0].CalculatedValue;
             }
             catch (Exception)
             {
